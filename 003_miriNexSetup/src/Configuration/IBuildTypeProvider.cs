@@ -1,0 +1,10 @@
+namespace miriNex.Setup.Configuration
+{
+    /// <summary>
+    /// This decides whether legacy build behaviour applies.
+    /// </summary>
+    public interface IBuildTypeProvider
+    {
+        bool IsLegacy { get; }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Core.Framework.Extension.Application.Events
+{
+    /// <summary>
+    /// Contract for subscribing listeners of type TListener; the type parameter is contravariant.
+    /// </summary>
+    public interface IEvent<in TListener>
+    {
+        void AddListener(TListener listener, bool verifyListenerIsUnique = true);
+
+        void RemoveListener(TListener listener);
+    }
+
+    /// <summary>
+    /// The kinds of queued listener change.
+    /// </summary>
+    public enum EventListenerCollectionActionKind
+    {
+        Clear,
+        Add,
+        Remove,
+    }
+}

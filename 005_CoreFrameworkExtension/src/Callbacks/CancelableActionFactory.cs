@@ -1,0 +1,16 @@
+using System;
+using System.Threading;
+
+namespace Core.Framework.Extension.Callbacks
+{
+    /// <summary>
+    /// Returns a new CancelableActionWithTask for each call.
+    /// </summary>
+    public class CancelableActionFactory : ICancelableActionFactory
+    {
+        public ICancelableActionWithTask Create(Action action, CancellationToken cancellationToken)
+        {
+            return new CancelableActionWithTask(action, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Core.Container;
+
+/// <summary>
+/// Four-argument factory; marked obsolete in favour of dedicated factory interfaces.
+/// </summary>
+[Obsolete("Use custom factory")]
+public interface IFactory<in TParameter1, in TParameter2, in TParameter3, in TParameter4, out TResult>
+{
+    [Obsolete("Use custom factory")]
+    TResult Create(TParameter1 parameter1, TParameter2 parameter2, TParameter3 parameter3, TParameter4 parameter4);
+}

@@ -1,0 +1,46 @@
+using System.Collections;
+using System.Collections.Generic;
+
+// ReSharper disable once CheckNamespace
+
+namespace Core.Framework.Extension.Extensions
+{
+	public static class ListExtensions
+	{
+		/// <summary>
+		/// Indices from 0 through Count - 1 are in range; negative indices are always rejected.
+		/// </summary>
+		public static bool IsIndexInRange(this IList list, int index)
+		{
+			unchecked
+			{
+				return index >= 0 && index < list.Count;
+			}
+		}
+
+		public static bool IsLast<T>(this IList<T> list, T item)
+		{
+			checked
+			{
+				// An empty list gives Count - 1 = -1, which matches IndexOf's not-found result, so
+				// any item counts as last. With duplicates only the first occurrence is compared.
+				return list.IndexOf(item) == list.Count - 1;
+			}
+		}
+
+		public static void ReverseContentWithoutBoxing<T>(this IList<T> list)
+		{
+			checked
+			{
+				// Swaps from both ends inward; an odd-length middle element stays put, and empty
+				// or one-element lists do nothing.
+				for (int i = 0, j = list.Count - 1; i < j; i++, j--)
+				{
+					var value = list[i];
+					list[i] = list[j];
+					list[j] = value;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using Core.Autofac.Extension;
+
+namespace Core.Framework.Extension.Random
+{
+    [Export(typeof(IRandomNumbersService))]
+    public class RandomNumbersService : IRandomNumbersService
+    {
+        private readonly System.Random _randomizer = new System.Random(Environment.TickCount);
+
+        public int GetNumberInclusive(int from, int to)
+        {
+            lock (_randomizer)
+            {
+                return _randomizer.Next(from, to + 1);
+            }
+        }
+
+        public long GetNumberInclusive(long from, long to)
+        {
+            lock (_randomizer)
+            {
+                var randomNumber = _randomizer.NextDouble();
+                return from + (long)(randomNumber * (to - from));
+            }
+        }
+
+        public decimal GetNumberInclusive(decimal from, decimal to)
+        {
+            lock (_randomizer)
+            {
+                var randomNumber = _randomizer.NextDouble();
+                return from + (decimal)(randomNumber * (double)(to - from));
+            }
+        }
+
+        public double GetNumberInclusive(double from, double to)
+        {
+            lock (_randomizer)
+            {
+                var randomNumber = _randomizer.NextDouble();
+                return from + randomNumber * (to - from);
+            }
+        }
+
+        public long GetNumberInclusive()
+        {
+            return GetNumberInclusive(0, long.MaxValue);
+        }
+    }
+}
