@@ -2,6 +2,7 @@ using System.Threading;
 using Core.Framework.Extension.Application.Instrumentation.Log;
 using Core.Framework.Extension.Threading.Asserts;
 using Core.Framework.Extension.Exceptions;
+using Core.Framework.Extension.Extensions;
 
 namespace Core.Framework.Extension.Cancellation
 {

@@ -5,8 +5,8 @@ using Core.Framework.Extension.Threading.Asserts;
 
 namespace Core.Framework.Extension.Cancellation
 {
-    [Export(InstanceKind.PerDependency, typeof(IPrivateCancellationTokenFactory))]
-    public class PrivateCancellationTokenFactory : IPrivateCancellationTokenFactory
+    [Export(InstanceKind.PerDependency, typeof(IPrivateCancellationTokenFactory), typeof(IPublicCancellationLinkedTokenSourceFactory))]
+    public class PrivateCancellationTokenFactory : IPrivateCancellationTokenFactory, IPublicCancellationLinkedTokenSourceFactory
     {
         /// <summary>
         /// Binds the token to the thread calling Create, so Cancel must come from that same thread.
@@ -37,6 +37,11 @@ namespace Core.Framework.Extension.Cancellation
             var source = CancellationTokenSource.CreateLinkedTokenSource(tokens.Select(t => t.SystemThreadingToken).ToArray());
             var newPublic = PublicCancellationToken.From(source.Token, threadAssert);
             return new PrivateCancellationTokenSource(source, newPublic);
+        }
+
+        IPublicCancellationLinkedTokenSource IPublicCancellationLinkedTokenSourceFactory.Create(params IPublicCancellationToken[] tokens)
+        {
+            return (PrivateCancellationTokenSource)Create(tokens);
         }
     }
 }

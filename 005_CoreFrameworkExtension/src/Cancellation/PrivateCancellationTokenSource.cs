@@ -7,8 +7,10 @@ namespace Core.Framework.Extension.Cancellation;
 /// <summary>
 /// Pairs a CancellationTokenSource with the public token handed out to consumers of it.
 /// </summary>
-public class PrivateCancellationTokenSource : IPrivateCancellationTokenSource
+public class PrivateCancellationTokenSource : IPrivateCancellationTokenSource, IPublicCancellationLinkedTokenSource
 {
+    public IPublicCancellationToken Token => PublicCancellationToken;
+
     public IPublicCancellationToken PublicCancellationToken { get; }
     private readonly CancellationTokenSource _cancellationTokenSource;
 
@@ -16,6 +18,11 @@ public class PrivateCancellationTokenSource : IPrivateCancellationTokenSource
     {
         _cancellationTokenSource = cancellationTokenSource;
         PublicCancellationToken = publicCancellationToken;
+    }
+
+    public void Cancel()
+    {
+        _cancellationTokenSource.Cancel();
     }
 
     public void Dispose()

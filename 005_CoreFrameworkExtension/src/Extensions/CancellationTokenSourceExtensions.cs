@@ -8,6 +8,15 @@ namespace Core.Framework.Extension.Extensions
     public static class CancellationTokenSourceExtensions
     {
         /// <summary>
+        /// Cancels, then disposes; callbacks registered on the token run before the source is gone.
+        /// </summary>
+        public static void CancelAndDispose(this CancellationTokenSource cancellationTokenSource)
+        {
+            cancellationTokenSource.Cancel();
+            cancellationTokenSource.Dispose();
+        }
+
+        /// <summary>
         /// Cause CancellationTokenSource to cancel after specified amount of time have passed.
         /// </summary>
         /// <param name="cancellationTokenSource">CancellationTokenSource to cancel.</param>

@@ -5,6 +5,11 @@ namespace Core.Framework.Extension.Extensions
 {
 	public static class NumericExtensions
 	{
+		public static TimeSpan Seconds(this int value)
+		{
+			return TimeSpan.FromSeconds(value);
+		}
+
 		/// <summary>
 		/// Bounds of the decimal range expressed as doubles, used so validated values can be
 		/// converted to decimal.

@@ -11,5 +11,7 @@ namespace Core.Framework.Extension.Threading
 		/// System.Threading.CancellationToken.
 		/// </summary>
 		Task ExecuteAsync(Action actionToExecute, DispatcherPriority priority, IPublicCancellationToken cancellationToken);
+
+		void Execute(Action actionToExecute, DispatcherPriority priority);
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using Core.Framework.Extension.Cancellation;
+using Core.Framework.Extension.Extensions;
 
 namespace Core.Framework.Extension.Threading;
 
@@ -8,7 +9,7 @@ namespace Core.Framework.Extension.Threading;
 /// Runs queued actions one at a time on its own thread; high priority items always run before
 /// middle ones, and middle before low.
 /// </summary>
-public class MainThreadDispatcher : IMainThreadDispatcher, IDisposable
+public class MainThreadDispatcher : IMainThreadDispatcher, IUIThreadDispatcher, IDisposable
 {
     private readonly       Thread                                  _dispatcherThread;
     private readonly       ConcurrentQueue<QueueItem>              _highPriorityQueue   = new ();
@@ -43,6 +44,11 @@ public class MainThreadDispatcher : IMainThreadDispatcher, IDisposable
     public void Execute(Action actionToExecute, DispatcherPriority priority, IPublicCancellationToken cancellationToken)
     {
         Enqueue(in actionToExecute, in priority, cancellationToken);
+    }
+
+    public void ExecuteAndWait(Action actionToExecute, DispatcherPriority priority)
+    {
+        ((IUIThreadDispatcher)this).ExecuteAndWait(actionToExecute, priority);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

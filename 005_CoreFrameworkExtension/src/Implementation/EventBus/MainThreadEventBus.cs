@@ -60,7 +60,7 @@ namespace Core.Framework.Extension.Implementation.EventBus
                     var wrapperCopy = callbackWrapper;
                     // Only queues the call, so Send returns before any callback runs. Exceptions
                     // thrown inside a callback are therefore not caught by the catch below.
-                    _mainThreadDispatcher.ExecuteAsyncWithMiddlePriority(() => wrapperCopy.Invoke(message));
+                    _mainThreadDispatcher.ExecuteAsync(() => wrapperCopy.Invoke(message), DispatcherPriority.Middle, Cancellation.PublicCancellationToken.None);
                 }
                 catch (Exception ex)
                 {

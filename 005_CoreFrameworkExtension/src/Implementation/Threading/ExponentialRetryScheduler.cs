@@ -6,7 +6,7 @@ using Core.Framework.Extension.Threading.Timers;
 
 namespace Core.Framework.Extension.Implementation.Threading
 {
-    [Export(typeof(IExponentialRetryScheduler), InstanceKind.InstancePerDependency)]
+    [Export(InstanceKind.InstancePerDependency, typeof(IExponentialRetryScheduler))]
     public class ExponentialRetryScheduler : IExponentialRetryScheduler, IDisposable
     {
         private readonly IMainThreadTimerFactory _mainThreadTimerFactory;

@@ -1,0 +1,9 @@
+namespace Core.Framework.Extension.Threading
+{
+    public enum DispatcherPriority
+    {
+        High,
+        Middle,
+        Low
+    }
+}
