@@ -1,0 +1,10 @@
+namespace Core.Framework.Extension.Guid;
+
+public interface IGuidService
+{
+    string CreateNewGuidString();
+
+    string CreateNewGuidStringWithoutHyphens();
+
+    System.Guid CreateNewGuid();
+}

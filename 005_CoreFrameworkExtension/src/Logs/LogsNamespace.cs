@@ -1,0 +1,4 @@
+// LogConstants imports this namespace; it holds no types yet.
+namespace Core.Framework.Extension.Logs
+{
+}
