@@ -1,4 +1,5 @@
 using System;
+using Core.Framework.Extension.Threading.Callbacks;
 
 namespace Core.Framework.Extension.Callbacks
 {

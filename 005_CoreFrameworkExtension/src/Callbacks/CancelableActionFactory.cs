@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using Core.Framework.Extension.Threading.Callbacks;
 
 namespace Core.Framework.Extension.Callbacks
 {

@@ -82,7 +82,7 @@ namespace Core.Framework.Extension.Application.Events
         /// Each enumerator raises the depth count when it is created and must be disposed exactly
         /// once; foreach does this.
         /// </summary>
-        public struct Enumerator : IDisposable
+        public partial struct Enumerator : IDisposable
         {
             private readonly FastUnsubscribeHandlers<TDelegate> _handlers;
             private int _slotIndex;

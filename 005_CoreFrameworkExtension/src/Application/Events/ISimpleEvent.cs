@@ -11,6 +11,19 @@ namespace Core.Framework.Extension.Application.Events
     }
 
     /// <summary>
+    /// An event whose Raise calls every listener without a payload.
+    /// </summary>
+    public interface ISimpleEvent : IEvent<Simple.ISimpleEventListener>
+    {
+        void Raise();
+    }
+
+    public interface ISimpleEvent<T> : IEvent<Simple.ISimpleEventListener<T>>
+    {
+        void Raise(T value);
+    }
+
+    /// <summary>
     /// The kinds of queued listener change.
     /// </summary>
     public enum EventListenerCollectionActionKind

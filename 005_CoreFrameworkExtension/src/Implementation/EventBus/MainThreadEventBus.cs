@@ -4,6 +4,7 @@ using System.Linq;
 using Core.Framework.Extension.Application.Instrumentation.Log;
 using Core.Framework.Extension.Callbacks;
 using Core.Framework.Extension.Threading;
+using ICallbackWrapper = Core.Framework.Extension.Threading.Callbacks.ICallbackWrapper;
 
 namespace Core.Framework.Extension.Implementation.EventBus
 {

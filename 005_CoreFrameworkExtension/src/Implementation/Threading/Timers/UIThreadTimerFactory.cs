@@ -9,7 +9,7 @@ namespace Core.Framework.Extension.Implementation.Threading.Timers
     /// PerDependency: each resolve yields a separate factory instance.
     /// </summary>
     [Export(InstanceKind.PerDependency, typeof (IUIThreadTimerFactory))]
-    public class UIThreadTimerFactory : DispatcherTimerFactory, IUIThreadTimerFactory, IDisposable
+    public class UIThreadTimerFactory : BaseDispatcherTimerFactory, IUIThreadTimerFactory, IDisposable
     {
         private readonly ISystemTimersFactory _systemTimersFactory;
         private readonly IUIThreadDispatcher _threadDispatcher;

@@ -10,7 +10,7 @@ namespace Core.Framework.Extension.Implementation.Threading.Timers.PowerConsumin
     /// PerDependency: each resolve of the interface yields a separate factory instance.
     /// </summary>
     [Export(InstanceKind.PerDependency, typeof (IPowerConsumingMainThreadTimerFactory))]
-    public class PowerConsumingMainThreadTimerFactory : DispatcherTimerFactory, IPowerConsumingMainThreadTimerFactory
+    public class PowerConsumingMainThreadTimerFactory : BaseDispatcherTimerFactory, IPowerConsumingMainThreadTimerFactory
     {
         private readonly IMainThreadDispatcher _threadDispatcher;
         private readonly ISystemTimersFactory _systemTimersFactory;

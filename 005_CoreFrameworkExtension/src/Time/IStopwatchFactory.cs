@@ -1,0 +1,10 @@
+namespace Core.Framework.Extension.Time
+{
+    public interface IStopwatchFactory
+    {
+        /// <summary>
+        /// A new stopwatch, not started.
+        /// </summary>
+        IStopwatch Create();
+    }
+}
