@@ -51,6 +51,8 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 
         public char AltDirectorySeparatorChar => Path.AltDirectorySeparatorChar;
 
+        public char[] InvalidPathChars => Path.GetInvalidPathChars();
+
         /// <summary>
         /// All Try methods follow one contract: on true the result is set and the exception is
         /// null; on false the result is null, the exception is set, and it has already been logged

@@ -1,0 +1,7 @@
+namespace Core.Framework.Extension.Statistics
+{
+    public interface IDotNetVersionsDetector
+    {
+        DotNetVersion GetLatestVersion();
+    }
+}
