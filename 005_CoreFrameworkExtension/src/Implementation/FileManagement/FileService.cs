@@ -1,7 +1,7 @@
 namespace Core.Framework.Extension.Implementation.FileManagement
 {
-    using Autofac.Extension;
-    using Application.Instrumentation.Log;
+    using Core.Autofac.Extension;
+    using Core.Framework.Extension.Application.Instrumentation.Log;
     using Extensions;
     using Core.Framework.Extension.FileManagement;
     using System;

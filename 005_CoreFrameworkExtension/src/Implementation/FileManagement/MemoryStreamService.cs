@@ -1,6 +1,6 @@
 namespace Core.Framework.Extension.Implementation.FileManagement
 {
-    using Autofac.Extension;
+    using Core.Autofac.Extension;
     using Core.Framework.Extension.FileManagement;
     using System;
     using System.IO;

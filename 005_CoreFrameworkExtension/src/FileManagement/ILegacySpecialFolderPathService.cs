@@ -1,0 +1,7 @@
+namespace Core.Framework.Extension.FileManagement
+{
+    public interface ILegacySpecialFolderPathService
+    {
+        string GetPersonalFolder();
+    }
+}

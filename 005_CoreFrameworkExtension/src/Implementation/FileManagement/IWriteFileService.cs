@@ -1,0 +1,7 @@
+namespace Core.Framework.Extension.Implementation.FileManagement
+{
+    public interface IWriteFileService
+    {
+        void WriteAllBytes(string fullFileName, byte[] bytes);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Core.Framework.Extension.Reporting
+{
+    public interface IDateTimeFormatProvider
+    {
+        /// <summary>
+        /// A custom DateTime format string.
+        /// </summary>
+        string Format { get; }
+    }
+}

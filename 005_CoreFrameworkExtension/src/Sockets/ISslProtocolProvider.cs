@@ -1,0 +1,9 @@
+using System.Security.Authentication;
+
+namespace Core.Framework.Extension.Sockets
+{
+    public interface ISslProtocolProvider
+    {
+        SslProtocols EnabledProtocols { get; }
+    }
+}
