@@ -23,14 +23,14 @@ namespace miriNex.Setup.Extensions
 			return ContinuationTaskFactory.ContinueWhenAll(tasks, ThrowAnyFailure);
 		}
 
-		public static Task<T> FromResult<T>(T value)
+		public static Task<T> FromResult<T>(this T value)
 		{
 			var source = new TaskCompletionSource<T>();
 			source.SetResult(value);
 			return source.Task;
 		}
 
-		public static Task<T> FromException<T>(Exception exception)
+		public static Task<T> FromException<T>(this Exception exception)
 		{
 			var source = new TaskCompletionSource<T>();
 			source.SetException(exception);
@@ -41,7 +41,7 @@ namespace miriNex.Setup.Extensions
 		/// Copies the inner exceptions so they are not wrapped a second time. A task with no
 		/// exception is treated as cancelled.
 		/// </summary>
-		public static Task<T> FromFailure<T>(Task failedTask)
+		public static Task<T> FromFailure<T>(this Task failedTask)
 		{
 			var source = new TaskCompletionSource<T>();
 			var aggregateException = failedTask.Exception;

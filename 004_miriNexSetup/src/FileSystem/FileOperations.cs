@@ -12,8 +12,8 @@ public class FileOperations(ISetupFileSystemService setupFileSystemService) : IF
     public bool TryDeleteFolder(string folder)
     {
         _logger.Info("Start to delete temp folder");
-        // With throwError set to false, a failure is reported only through the return value.
-        var result = setupFileSystemService.DeleteFolder(folder, recursive: true, throwError: false);
+        // With throwOnError set to false, a failure is reported only through the return value.
+        var result = setupFileSystemService.DeleteFolder(folder, recursive: true, throwOnError: false);
         if (result)
         {
             _logger.Info("Temp folder successfully deleted");
@@ -25,15 +25,15 @@ public class FileOperations(ISetupFileSystemService setupFileSystemService) : IF
     }
 
     /// <summary>
-    /// Returns false only when an IOException escapes. Because throwError is false, other failures
-    /// may go unreported and still return true.
+    /// Returns false only when an IOException escapes, such as when the target folder already
+    /// exists; other failures are thrown.
     /// </summary>
     public bool TryToMoveFolder(string tempVersionFolder, string newVersionFolder)
     {
         _logger.Info("Start to move files from temp folder");
         try
         {
-            setupFileSystemService.MoveFolder(tempVersionFolder, newVersionFolder, throwError: false);
+            setupFileSystemService.MoveFolder(tempVersionFolder, newVersionFolder, overwrite: false);
             _logger.Info("Files successfully moved");
         }
         catch (IOException)

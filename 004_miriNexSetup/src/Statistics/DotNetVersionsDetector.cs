@@ -23,7 +23,7 @@ namespace miriNex.Setup.Statistics
             {
                 // A missing NDP key means no .NET Framework registration, which is reported as
                 // unknown.
-                using (var ndpKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP"))
+                using (var ndpKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP"))
                 {
                     if (ndpKey is null)
                     {

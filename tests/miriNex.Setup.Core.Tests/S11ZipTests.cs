@@ -1,0 +1,61 @@
+using Core.Framework.Extension.Implementation.FileManagement;
+using miriNex.Setup.FileSystem;
+using miriNex.Setup.Tools;
+
+namespace miriNex.Setup.Core.Tests;
+
+public class S11ZipTests : IDisposable, ISetupExternalProcessFactory
+{
+    private readonly string _folder = Directory.CreateTempSubdirectory().FullName;
+    private string _toolPath;
+    private IExternalProcess _process = new ExternalProcess("7zr");
+
+    /// <summary>
+    /// The extracted tool has no run bit here, so Debian's 7zr is started from the path instead.
+    /// </summary>
+    public IExternalProcess Create(string executableFile)
+    {
+        _toolPath = executableFile;
+        return _process;
+    }
+
+    [Fact]
+    public void ArchiveMadeByEncodeDecodesBackAndDisposeRemovesTheTool()
+    {
+        var input = Path.Combine(_folder, "app.dll");
+        File.WriteAllText(input, "application");
+        var archive = Path.Combine(_folder, "app" + ZipAlgorithm.DefaultFileExtension);
+        var output = Path.Combine(_folder, "out");
+        var zip = new ZipAlgorithmFactory(new SetupFileSystemService(), new PathService(), this).Create();
+
+        Assert.Equal(0, zip.Encode(archive, input));
+        Assert.Equal(0, zip.Decode(archive, output));
+
+        Assert.Equal("application", File.ReadAllText(Path.Combine(output, "app.dll")));
+        Assert.Equal("7zr.exe", Path.GetFileName(_toolPath));
+        Assert.Contains("exec 7zr", File.ReadAllText(_toolPath));
+        zip.Dispose();
+        Assert.False(Directory.Exists(Path.GetDirectoryName(_toolPath)));
+    }
+
+    [Theory]
+    [InlineData(0, 0)]
+    [InlineData(1, 0)]
+    [InlineData(2, 2)]
+    public void ExitCodesZeroAndOneMapToZero(int exitCode, int result)
+    {
+        _process = new ExitCodeProcess(exitCode);
+        using var zip = new ZipAlgorithmFactory(new SetupFileSystemService(), new PathService(), this).Create();
+
+        Assert.Equal(result, zip.Decode("app.7z", _folder));
+    }
+
+    public void Dispose() => Directory.Delete(_folder, true);
+
+    private sealed class ExitCodeProcess(int exitCode) : IExternalProcess
+    {
+        public int Run(params string[] args) => exitCode;
+
+        public bool RunInShell(string commandLine) => throw new NotSupportedException();
+    }
+}
