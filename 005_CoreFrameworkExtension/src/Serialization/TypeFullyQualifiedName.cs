@@ -110,7 +110,7 @@ namespace Core.Framework.Extension.Serialization
                 result = new TypeFullyQualifiedName(value.Substring(0, assemblyIndex), genericParameters);
                 if (!isFullNameOfTypeWithGenericParameters)
                 {
-                    result.AssemblyFullName = value.Substring(assemblyIndex + 2);
+                    result.AssemblyFullName = value.Substring(assemblyIndex + 1).TrimStart();
                 }
 
                 return true;

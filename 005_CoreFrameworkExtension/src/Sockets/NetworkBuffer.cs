@@ -6,9 +6,9 @@ namespace Core.Framework.Extension.Sockets;
 public readonly record struct NetworkBuffer(IMemoryOwner<byte> Bytes, int Length) : IDisposable
 {
     /// <summary>
-    /// Only the first Length bytes are valid; a pooled buffer may be longer.
+    /// Only the first Length bytes are valid; a pooled buffer may be longer. A default instance is empty.
     /// </summary>
-    public ReadOnlySpan<byte> Span => Bytes.Memory.Span[..Length];
+    public ReadOnlySpan<byte> Span => Bytes is null ? default : Bytes.Memory.Span[..Length];
     
     /// <summary>
     /// Disposing a default instance does nothing, since Bytes is null.

@@ -38,7 +38,7 @@ public sealed class WebSocketSslStream : ISslStream
 			_socket.Options.RemoteCertificateValidationCallback = AllowNameMismatch;
 		}
 
-		_uri = new Uri("wss://" + connectionEndPoint.ConnectionHost + "/");
+		_uri = new Uri("wss://" + connectionEndPoint.ConnectionHost + ":" + connectionEndPoint.Port + "/");
 		_cancellationTokenSource = new CancellationTokenSource();
 		_receiveAsyncCancellationTokenSource = new CancellationTokenSource();
 	}

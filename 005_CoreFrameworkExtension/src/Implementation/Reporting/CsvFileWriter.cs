@@ -103,7 +103,7 @@ namespace Core.Framework.Extension.Implementation.Reporting {
             // Replacing "\r\n" before "\r" turns a Windows line break into a single space, so
             // "a\r\nb" becomes "a b". Quotes are doubled before the wrapping quotes are added, so
             // x"y is written as "x""y".
-            return @"""" + input.Replace( @"""" , @"""""" ).Replace( "\r\n" , @" " ).Replace("\r", @" ").Replace( "\n", @"" ) + @"""";
+            return @"""" + input.Replace( @"""" , @"""""" ).Replace( "\r\n" , @" " ).Replace("\r", @" ").Replace( "\n", @" " ) + @"""";
 
         }
 
