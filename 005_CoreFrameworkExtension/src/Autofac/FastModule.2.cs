@@ -8,7 +8,7 @@ namespace Autofac;
 /// </summary>
 public abstract class FastModule : IModule {
     public void Configure(IComponentRegistryBuilder componentRegistry) {
-        var builder = new ContainerBuilder();
+        var builder = global::Core.Framework.Extension.Autofac.ContainerBuilderFactory.Create(componentRegistry);
         Load(builder);
         builder.Update(componentRegistry);
     }

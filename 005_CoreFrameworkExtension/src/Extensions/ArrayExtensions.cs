@@ -199,8 +199,7 @@ namespace Core.Framework.Extension.Extensions
             try
             {
                 var pointer = handle.AddrOfPinnedObject();
-                // Copies source.Length bytes into a buffer of only Length / size × size bytes.
-                Marshal.Copy(source, 0, pointer, source.Length);
+                Marshal.Copy(source, 0, pointer, destination.Length * Marshal.SizeOf(typeof(T)));
 
                 return destination;
             }

@@ -127,9 +127,8 @@ namespace Core.Framework.Extension.Extensions
         public static int GetMonthsCount(DateTime startDate, DateTime endDate)
         {
             var count = 1;
-            // Moves forward by the day-of-month number of days, e.g. Jan 10 → Jan 20, before
-            // counting. The count starts at 1, so endDate at or before that shifted date gives 1.
-            startDate = startDate.AddDays(startDate.Day);
+            // Counting starts at the first day of the next month, so the start month counts once.
+            startDate = startDate.Date.AddDays(1 - startDate.Day).AddMonths(1);
             while (startDate < endDate)
             {
                 startDate = startDate.AddMonths(1);

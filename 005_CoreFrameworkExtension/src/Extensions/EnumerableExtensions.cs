@@ -286,10 +286,7 @@ namespace Core.Framework.Extension.Extensions
                 throw new ArgumentOutOfRangeException("index",
                     "Index was out of range. Must be non-negative and less than the size of the collection. (Parameter 'index')");
 
-            // This overwrites the value at index rather than adding a node, so Count stays the
-            // same.
-            var node = linkedList.GetNode(index);
-            node.Value = item;
+            linkedList.AddBefore(linkedList.GetNode(index), item);
         }
 
         public static void InsertRange<T>(this LinkedList<T> linkedList, int index, IEnumerable<T> collection)

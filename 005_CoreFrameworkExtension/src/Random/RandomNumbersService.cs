@@ -12,7 +12,7 @@ namespace Core.Framework.Extension.Random
         {
             lock (_randomizer)
             {
-                return _randomizer.Next(from, to + 1);
+                return (int)_randomizer.NextInt64(from, to + 1L);
             }
         }
 
@@ -20,8 +20,7 @@ namespace Core.Framework.Extension.Random
         {
             lock (_randomizer)
             {
-                var randomNumber = _randomizer.NextDouble();
-                return from + (long)(randomNumber * (to - from));
+                return to < long.MaxValue ? _randomizer.NextInt64(from, to + 1) : _randomizer.NextInt64(from - 1, to) + 1;
             }
         }
 
