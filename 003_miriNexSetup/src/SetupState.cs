@@ -9,6 +9,8 @@ namespace miriNex.Setup
         Cancelling,
         Completed,
         Info,
-        Error
+        Error,
+        FatalError,
+        RecoverableError
     }
 }

@@ -40,9 +40,10 @@ namespace miriNex.Setup.Progress
 			{
 				Logger.Info("Locked _syncObject");
 				// Remaining ticks; a step larger than this is cut down so the running total never
-				// passes _totalTicks, e.g. total 10, current 8, request 5 becomes 2.
+				// passes _totalTicks, e.g. total 10, current 8, request 5 becomes 2. A total of 0
+				// means no known total, and no step is cut.
 				int num = checked(_totalTicks - _currentTicks);
-				if (incrementTicks > num)
+				if (_totalTicks > 0 && incrementTicks > num)
 				{
 					incrementTicks = num;
 				}

@@ -34,8 +34,9 @@ namespace miriNex.Setup.Progress
 			lock (_syncObject)
 			{
 				int num = checked(_totalTicks - _currentTicks);
-				// Clamp to the remaining ticks so the total reported never exceeds _totalTicks.
-				int num2 = ((incrementTicks <= num) ? incrementTicks : num);
+				// Clamp to the remaining ticks so the total reported never exceeds _totalTicks; a
+				// total of 0 means no known total and nothing is clamped.
+				int num2 = ((incrementTicks <= num || _totalTicks == 0) ? incrementTicks : num);
 				if (num2 != 0)
 				{
 					Interlocked.Add(ref _currentTicks, num2);

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Input;
 using miriNex.Setup.ViewModel.Pages;
 
@@ -7,7 +8,7 @@ namespace miriNex.Setup.ViewModel
     /// <summary>
     /// This is the root view model. It switches between the main page and the troubleshooting page.
     /// </summary>
-    public interface ISetupViewModel : IDisposable
+    public interface ISetupViewModel : IDisposable, INotifyPropertyChanged
     {
         string Title { get; }
 

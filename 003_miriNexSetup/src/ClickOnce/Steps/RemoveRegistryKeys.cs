@@ -176,14 +176,16 @@ namespace miriNex.Setup.ClickOnce.Steps
                                 continue;
                             }
 
-                            // DeleteSubKeyTree throws when the key is missing, so a mark without a
-                            // component sub-key fails here.
+                            // DeleteSubKeyTree throws when the key is missing, so a component is
+                            // deleted only where the mark has one.
                             marksKey.DeleteSubKeyTree(dependedMark.Key);
-                            componentsKey.DeleteSubKeyTree(dependedMark.Key);
+                            if (dependedMark.ComponentExists)
+                                componentsKey.DeleteSubKeyTree(dependedMark.Key);
                         }
 
                         marksKey.DeleteSubKeyTree(rootMark.Key);
-                        componentsKey.DeleteSubKeyTree(rootMark.Key);
+                        if (rootMark.ComponentExists)
+                            componentsKey.DeleteSubKeyTree(rootMark.Key);
                     }
                 }
             }

@@ -35,31 +35,31 @@ namespace miriNex.Setup.ClickOnce.Steps
 
             if (_fileSystemService.ExistsFile(shortcutPath))
             {
-                _fileSystemService.DeleteFile(shortcutPath, recursive: false);
+                _fileSystemService.DeleteFile(shortcutPath, throwOnError: false);
             }
 
             if (_fileSystemService.ExistsFile(supportShortcutPath))
             {
-                _fileSystemService.DeleteFile(supportShortcutPath, recursive: false);
+                _fileSystemService.DeleteFile(supportShortcutPath, throwOnError: false);
             }
 
             if (_fileSystemService.ExistsFile(desktopShortcutPath))
             {
-                _fileSystemService.DeleteFile(desktopShortcutPath, recursive: false);
+                _fileSystemService.DeleteFile(desktopShortcutPath, throwOnError: false);
             }
 
             // The empty-name check matters because the combined path would otherwise be the parent
             // folder, which would then be deleted recursively.
             if (!string.IsNullOrEmpty(_uninstallSection.ShortcutSuiteName) && _fileSystemService.ExistsFolder(suiteFolderPath))
             {
-                _fileSystemService.DeleteFolder(suiteFolderPath, recursiveDelete: true, recursiveChecksOnly: false);
+                _fileSystemService.DeleteFolder(suiteFolderPath, recursive: true, throwOnError: false);
             }
 
             // The same guard applies here. An empty folder name would make this path the user's
             // whole Programs folder.
             if (!string.IsNullOrEmpty(_uninstallSection.ShortcutFolderName) && _fileSystemService.ExistsFolder(shortcutFolderPath))
             {
-                _fileSystemService.DeleteFolder(shortcutFolderPath, recursiveDelete: true, recursiveChecksOnly: false);
+                _fileSystemService.DeleteFolder(shortcutFolderPath, recursive: true, throwOnError: false);
             }
         }
     }

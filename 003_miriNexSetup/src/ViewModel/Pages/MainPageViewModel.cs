@@ -101,6 +101,7 @@ namespace miriNex.Setup.ViewModel.Pages
             _canLaunch = false;
 
             RaisePropertyChanged(string.Empty);
+            ((RelayCommand)LaunchCommand).RaiseCanExecuteChanged();
         }
 
         #endregion
