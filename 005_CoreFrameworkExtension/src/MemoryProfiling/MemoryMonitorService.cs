@@ -47,7 +47,7 @@ public static class MemoryMonitorService
 
         lock (SyncObject)
         {
-            var weakRef = new WeakReference(instance);
+            var weakRef = new WeakReference(instance, trackResurrection: true);
             References.Add(weakRef);
         }
     }
@@ -116,8 +116,8 @@ public static class MemoryMonitorService
     private static TypeSummary[] GetTypeSummaries()
     {
         return
-            References.Where(r => r.IsAlive)
-                .GroupBy(r => r.Target.GetType())
+            References.Select(r => r.Target).Where(target => target != null)
+                .GroupBy(target => target.GetType())
                 .Select(g => new TypeSummary(g.Key, g.Count()))
                 .ToArray();
     }

@@ -53,7 +53,7 @@ internal class TaskSequentialExecutor : ITaskSequentialExecutor, IDisposable
         // Cancelling before the job starts completes tcs at once, and the job is skipped.
         tcs.CancelBy(commonCancellationToken);
         oldTask.ContinueWith(_ => ScheduleTaskToMainThread(getTask, tcs, commonCancellationToken)).HandleExceptionAsResult(tcs);
-        return _lastTask;
+        return newTask;
     }
 
     /// <summary>

@@ -199,7 +199,7 @@ namespace Core.Framework.Extension.Implementation.Threading.Timers
 
                 IsDisposed = true;
 
-                if (!_writeDebugLogs)
+                if (_writeDebugLogs)
                 {
                     WriteDisposeStackTrace();
                 }
