@@ -7,7 +7,8 @@ namespace Core.Framework.Extension.Tasks
     public interface ITaskSequentialExecutor
     {
         /// <summary>
-        /// Starts the job after every job passed before it has finished.
+        /// Runs the job on the main thread once the task returned for the job passed before it has
+        /// ended, whatever its outcome; a job cancelled while queued ends its task at once.
         /// </summary>
         Task ExecuteAsync(Func<IPublicCancellationToken, Task> getTask, IPublicCancellationToken cancellationToken);
     }
