@@ -39,7 +39,7 @@ public class F10CollectionsTests
     [Fact]
     public void PreviewEnumeratorPeeksAheadWithoutLosingItems()
     {
-        using var enumerator = new PreviewEnumerator<int>(new List<int> { 1, 2 }.GetEnumerator());
+        using var enumerator = new PreviewEnumerator<int>(((IEnumerable<int>)new[] { 1, 2 }).GetEnumerator());
 
         Assert.True(enumerator.MoveNext());
         Assert.True(enumerator.TryGetForward(out var next) && next == 2);

@@ -106,7 +106,8 @@ public class F16ExtensionHelpersTests
         Assert.Equal(0, stream.ResetPosition().Position);
         Assert.True('7'.IsAsciiDigit() && !'é'.IsAsciiLetter());
         Assert.Equal("-", ((int?)null).ToStringOrDefault("-"));
-        Assert.Null(BooleanExtensions.ThenNullable(false, 3));
+        Assert.Null(false.ThenNullable(3));
+        Assert.Equal(10, true.ThenNullable(10));
         Assert.All(Enum.GetValues<Sockets.AddressFamily>(), family => Assert.Equal(family, family.ToSystemType().ToDomain()));
         Assert.Equal(System.Net.Sockets.ProtocolType.Tcp, Sockets.ProtocolType.Tcp.ToSystemType());
         Assert.Equal(System.Net.Sockets.SocketType.Dgram, Sockets.SocketType.Dgram.ToSystemType());

@@ -93,6 +93,34 @@ public class F22BackgroundAndSequentialTaskTests
     }
 
     [Fact]
+    public async Task SequentialExecutorStartsAJobOnlyAfterEveryEarlierJobHasEndedPastACancelledOne()
+    {
+        using var dispatcher = new MainThreadDispatcher();
+        var tokens = new PrivateCancellationTokenFactory();
+        var executor = new TaskSequentialExecutor(dispatcher, tokens, tokens);
+        var cancelled = tokens.Create(new DummyThreadAssert());
+        cancelled.Cancel();
+        var running = 0;
+        var events = new ConcurrentQueue<string>();
+        Func<IPublicCancellationToken, Task> Job(string name, int milliseconds) => async _ =>
+        {
+            events.Enqueue($"{name} starts, {Interlocked.Increment(ref running)} running");
+            await Task.Delay(milliseconds);
+            Interlocked.Decrement(ref running);
+            events.Enqueue($"{name} ends");
+        };
+
+        var slow = executor.ExecuteAsync(Job("80 ms", 80), PublicCancellationToken.None);
+        var fast = executor.ExecuteAsync(Job("10 ms", 10), PublicCancellationToken.None);
+        var skipped = executor.ExecuteAsync(Job("cancelled", 0), cancelled.PublicToken);
+        var last = executor.ExecuteAsync(Job("0 ms", 0), PublicCancellationToken.None);
+
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(async () => await skipped.WithinTimeout());
+        await Task.WhenAll(slow, fast, last).WithinTimeout();
+        Assert.Equal(["80 ms starts, 1 running", "80 ms ends", "10 ms starts, 1 running", "10 ms ends", "0 ms starts, 1 running", "0 ms ends"], events);
+    }
+
+    [Fact]
     public async Task SequentialExecutorReturnsTheTaskOfItsOwnJobWhenAnotherIsQueuedMeanwhile()
     {
         using var dispatcher = new MainThreadDispatcherWithThreadEvents();

@@ -37,6 +37,7 @@ public sealed class F26SerializationTests
     [Theory]
     [InlineData("System.Int32,mscorlib", "System.Int32", "mscorlib")]
     [InlineData("System.Int32", "System.Int32", null)]
+    [InlineData("System.Int32[]", "System.Int32[]", null)]
     [InlineData("System.Collections.Generic.List`1[[System.Int32, mscorlib]], mscorlib", "System.Collections.Generic.List`1[[System.Int32, mscorlib]]", "mscorlib")]
     public void TypeNamesSplitFromTheirAssembly(string value, string typeName, string assembly)
     {

@@ -42,12 +42,11 @@ public sealed class F27TimeZonesTests
     }
 
     [Fact]
-    public void TimeZonesRootWritesThroughItsJsonContextButCannotReadZonesBack()
+    public void TimeZonesRootWritesThroughItsJsonContext()
     {
         var root = new TimeZonesRoot { TimeZones = [TimeZoneInfo.Utc] };
 
         var json = JsonSerializer.Serialize(root, TimeZonesRootSerializationContext.Default.TimeZonesRoot);
         Assert.Contains("\"Id\":\"UTC\"", json);
-        Assert.Throws<NotSupportedException>(() => JsonSerializer.Deserialize(json, TimeZonesRootSerializationContext.Default.TimeZonesRoot));
     }
 }

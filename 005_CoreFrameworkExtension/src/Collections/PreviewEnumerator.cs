@@ -40,7 +40,7 @@ namespace Core.Framework.Extension.Collections
 
             bool canMoveNext = _innerIterator.MoveNext();
 
-            Current = _innerIterator.Current;
+            Current = canMoveNext ? _innerIterator.Current : default;
 
             return canMoveNext;
         }
@@ -49,7 +49,7 @@ namespace Core.Framework.Extension.Collections
         {
             _queue.Clear();
             _innerIterator.Reset();
-            Current = _innerIterator.Current;
+            Current = default;
         }
 
         /// <summary>
@@ -62,9 +62,9 @@ namespace Core.Framework.Extension.Collections
 
             // The result is queued even when false, so MoveNext later reports the end at the same
             // position.
-            _queue.Enqueue(new QueueItem(result, _innerIterator.Current));
+            value = result ? _innerIterator.Current : default;
 
-            value = _innerIterator.Current;
+            _queue.Enqueue(new QueueItem(result, value));
 
             return result;
         }

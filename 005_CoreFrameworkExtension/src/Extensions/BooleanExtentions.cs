@@ -5,7 +5,7 @@ namespace Core.Framework.Extension.Extensions
         /// <summary>
         /// Returns the value when true, null otherwise. Example: true.ThenNullable(5) gives 5.
         /// </summary>
-        public static T? ThenNullable<T>(this bool condition, T value) where T : struct
+        public static T? ThenNullable<T>(bool condition, T value) where T : struct
         {
             return condition ? value : default(T?);
         }

@@ -49,9 +49,9 @@ namespace Core.Framework.Extension.Serialization
                     var c = value[i];
                     if (c == '[')
                     {
-                        if (depth == 0)
+                        if (depth == 0 && value[i + 1] != ']')
                         {
-                            // if depth == 0 then this open bracket is to generic parameter
+                            // if depth == 0 then this open bracket is to generic parameter, unless it opens an array
                             assemblyIndex = i;
                             isFullNameOfTypeWithGenericParameters = true;
                         }

@@ -7,10 +7,6 @@ using Core.Framework.Extension.Application;
 
 namespace Core.Framework.Extension.Implementation.Application
 {
-    /// <summary>
-    /// MarshalByRefObject lets this run in a separate AppDomain, so reflection-only loads are kept
-    /// out of the caller's domain.
-    /// </summary>
     public class AssemblyDependencyResolver : MarshalByRefObject, IAssemblyDependencyResolver
     {
         public IEnumerable<string> GetReferencedAssemblies(string assemblyFilePath)
@@ -30,9 +26,8 @@ namespace Core.Framework.Extension.Implementation.Application
             }
 
             var assemblyDirectory = Path.GetDirectoryName(assemblyFilePath);
-            // A reflection-only load does not run any code from the assembly; a missing or invalid
-            // file throws.
-            var assembly = Assembly.ReflectionOnlyLoadFrom(assemblyFilePath);
+            // A missing or invalid file throws.
+            var assembly = Assembly.LoadFrom(assemblyFilePath);
             var referencedAssemblies = assembly.GetReferencedAssemblies();
             foreach (var referencedAssembly in referencedAssemblies)
             {
@@ -55,8 +50,8 @@ namespace Core.Framework.Extension.Implementation.Application
                 }
                 else
                 {
-                    // Make sure that assembly can be loaded, by calling ReflectionOnlyLoad
-                    Assembly.ReflectionOnlyLoad(referencedAssembly.FullName);
+                    // Make sure that assembly can be loaded
+                    Assembly.Load(referencedAssembly.FullName);
                 }
             }
             return assemblies;

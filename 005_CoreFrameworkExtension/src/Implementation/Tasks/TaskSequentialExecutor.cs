@@ -30,8 +30,8 @@ internal class TaskSequentialExecutor : ITaskSequentialExecutor, IDisposable
     }
 
     /// <summary>
-    /// Jobs run one at a time in call order. Each one starts on the main thread only after the
-    /// previous returned task has finished, whatever its outcome.
+    /// Jobs run one at a time in call order. Each one starts on the main thread only after every
+    /// job before it has ended, whatever its outcome.
     /// </summary>
     public Task ExecuteAsync(Func<IPublicCancellationToken, Task> getTask, IPublicCancellationToken cancellationToken)
     {
@@ -46,8 +46,12 @@ internal class TaskSequentialExecutor : ITaskSequentialExecutor, IDisposable
             CleanupTask(t, publicCancellationTotalTokenSource);
         });
 
-        // Atomic swap, so concurrent calls still form a single chain.
-        var oldTask = Interlocked.Exchange(ref _lastTask, newTask);
+        // Atomic swap, so concurrent calls still form a single chain. A link ends only when the
+        // link before it and this job have both ended, so a job cancelled while queued does not
+        // let the next one start while earlier jobs still run.
+        var link = new TaskCompletionSource();
+        var oldTask = Interlocked.Exchange(ref _lastTask, link.Task);
+        Task.WhenAll(oldTask, newTask).ContinueWith(_ => link.SetResult());
         var commonCancellationToken = publicCancellationTotalTokenSource.Token;
 
         // Cancelling before the job starts completes tcs at once, and the job is skipped.
