@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
@@ -10,6 +11,8 @@ namespace Core.obdaVia
     public class ObdaViaIntelligenceService : IObdaViaIntelligenceService
     {
         private readonly IObdaViaOptions _options;
+        // Titles whose send failed: they stay registered with the spam prevention, but may be sent again.
+        private readonly ConcurrentDictionary<string, bool> _failedTitles = new ConcurrentDictionary<string, bool>();
         private volatile IWebProxy? _proxy;
 
         public ObdaViaIntelligenceService(IObdaViaOptions options)
@@ -29,7 +32,7 @@ namespace Core.obdaVia
 
         /// <summary>
         /// A recognized exception and a title already sent are skipped. A failed post is logged and
-        /// faults the returned task.
+        /// faults the returned task; its title may then be sent again.
         /// </summary>
         public Task SendAsync(string title, string? description = null, string? contactEmail = null, bool includeLogs = true, bool includeState = true,
             bool isCrash = false,
@@ -42,7 +45,7 @@ namespace Core.obdaVia
                 return Task.CompletedTask;
             }
 
-            if (!_options.SpamPreventionService.Register(title))
+            if (!_failedTitles.TryRemove(title, out _) && !_options.SpamPreventionService.Register(title))
             {
                 _options.Logger.Trace($"Report is already sent: {title}");
                 return Task.CompletedTask;
@@ -74,6 +77,7 @@ namespace Core.obdaVia
             catch (Exception e)
             {
                 _options.Logger.Warn(e, $"Report {reportId} is not sent: {title}", true);
+                _failedTitles[title] = true;
                 throw;
             }
 

@@ -57,17 +57,24 @@ public class ReportTests : IDisposable, IObdaViaLogger, IObdaViaLogProvider, IOb
     }
 
     [Fact]
-    public async Task FailingServerFaultsTheSendAndIsLogged()
+    public async Task FailingServerFaultsTheSendAndIsLoggedAndTheTitleMayBeSentAgain()
     {
         _status = HttpStatusCode.InternalServerError;
-        var sent = false;
-        _service.ReportSent += _ => sent = true;
+        var sent = 0;
+        _service.ReportSent += _ => sent++;
+        const string title = ObdaViaConstants.TroubleshootingTitlePrefix + " - help";
 
-        await Assert.ThrowsAsync<HttpRequestException>(() => _service.SendAsync(ObdaViaConstants.TroubleshootingTitlePrefix + " - help"));
+        await Assert.ThrowsAsync<HttpRequestException>(() => _service.SendAsync(title));
 
         Assert.Equal("Troubleshooting", Text(Assert.Single(_received), "21. report_type"));
         Assert.IsType<HttpRequestException>(Assert.Single(_warnings));
-        Assert.False(sent);
+        Assert.Equal(0, sent);
+
+        _status = HttpStatusCode.OK;
+        await _service.SendAsync(title);
+        await _service.SendAsync(title);
+        Assert.Equal(2, _received.Count);
+        Assert.Equal(1, sent);
     }
 
     private static string Text(Dictionary<string, byte[]> report, string key) => Encoding.UTF8.GetString(report[key]);

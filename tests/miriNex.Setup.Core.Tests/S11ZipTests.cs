@@ -8,15 +8,12 @@ public class S11ZipTests : IDisposable, ISetupExternalProcessFactory
 {
     private readonly string _folder = Directory.CreateTempSubdirectory().FullName;
     private string _toolPath;
-    private IExternalProcess _process = new ExternalProcess("7zr");
+    private IExternalProcess _process;
 
-    /// <summary>
-    /// The extracted tool has no run bit here, so Debian's 7zr is started from the path instead.
-    /// </summary>
     public IExternalProcess Create(string executableFile)
     {
         _toolPath = executableFile;
-        return _process;
+        return _process ?? new SetupExternalProcessFactory().Create(executableFile);
     }
 
     [Fact]
@@ -36,6 +33,24 @@ public class S11ZipTests : IDisposable, ISetupExternalProcessFactory
         Assert.Contains("exec 7zr", File.ReadAllText(_toolPath));
         zip.Dispose();
         Assert.False(Directory.Exists(Path.GetDirectoryName(_toolPath)));
+    }
+
+    [Fact]
+    public void ADirectoryContentPackedByEncodeDirectoryContentDecodesBack()
+    {
+        var input = Directory.CreateDirectory(Path.Combine(_folder, "in")).FullName;
+        string[] names = ["a.txt", "b.txt", "c.txt"];
+        foreach (var name in names)
+            File.WriteAllText(Path.Combine(input, name), name);
+        var archive = Path.Combine(_folder, "content" + ZipAlgorithm.DefaultFileExtension);
+        var output = Path.Combine(_folder, "out");
+        using var zip = new ZipAlgorithmFactory(new SetupFileSystemService(), new PathService(), this).Create();
+
+        Assert.Equal(0, zip.EncodeDirectoryContent(archive, input));
+        Assert.Equal(0, zip.Decode(archive, output));
+
+        Assert.Equal(names, Directory.GetFiles(output).Select(Path.GetFileName).Order());
+        Assert.All(names, name => Assert.Equal(name, File.ReadAllText(Path.Combine(output, name))));
     }
 
     [Theory]

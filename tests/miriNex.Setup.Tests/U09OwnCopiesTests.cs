@@ -15,13 +15,10 @@ public class U09OwnCopiesTests : ISetupExternalProcessFactory, IDisposable
     private readonly string _folder = Directory.CreateTempSubdirectory().FullName;
     private string _toolPath;
 
-    /// <summary>
-    /// The extracted tool has no run bit here, so Debian's 7zr is started from the path instead.
-    /// </summary>
     public IExternalProcess Create(string executableFile)
     {
         _toolPath = executableFile;
-        return new ExternalProcess("7zr");
+        return new SetupExternalProcessFactory().Create(executableFile);
     }
 
     [Fact]

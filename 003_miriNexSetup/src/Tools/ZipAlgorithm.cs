@@ -142,6 +142,12 @@ public class ZipAlgorithm : IZipAlgorithm
                 toolStream.CopyTo(fileStreamWrapper.Stream);
                 fileStreamWrapper.Flush(true);
             }
+
+            // A file written off Windows has no run bit, so the user's is set before the tool runs.
+            if (!OperatingSystem.IsWindows())
+            {
+                File.SetUnixFileMode(toolPath, File.GetUnixFileMode(toolPath) | UnixFileMode.UserExecute);
+            }
         }
     }
 

@@ -122,6 +122,12 @@ namespace miriNex.Setup.Tools
                     // before 7-Zip is launched.
                     fileStreamWrapper.Flush(true);
                 }
+
+                // A file written off Windows has no run bit, so the user's is set before the tool runs.
+                if (!OperatingSystem.IsWindows())
+                {
+                    File.SetUnixFileMode(toolPath, File.GetUnixFileMode(toolPath) | UnixFileMode.UserExecute);
+                }
             }
         }
 
