@@ -1,5 +1,7 @@
+using System.Reflection;
 using System.Text;
 using Microsoft.Win32;
+using miriNex.Setup.ClickOnce;
 using miriNex.Setup.ClickOnce.Steps;
 using miriNex.Setup.FileSystem;
 using miriNex.Setup.Registry;
@@ -15,7 +17,7 @@ public class U04ClickOnceCleanupTests : IDisposable
     private readonly string _savedDirectory = Environment.CurrentDirectory;
 
     [Fact]
-    public void TheStepsRemoveTheNamedApplicationAndLeaveAnotherOne()
+    public void TheUninstallerRemovesTheNamedApplicationAndLeavesAnotherOne()
     {
         string[] keys = [@"Marks\{0}_app", @"Marks\{0}_exe", @"Components\{0}_app", @"Components\{0}_exe", @"PackageMetadata\v1\{0}_app", @"StateManager\Applications\{0}_app", @"StateManager\Families\{0}_family", @"Visibility\{0}_app"];
         foreach (var application in new[] { "mirinex", "other" })
@@ -40,14 +42,28 @@ public class U04ClickOnceCleanupTests : IDisposable
         foreach (var shortcut in shortcuts.Append(Path.Combine(fileSystem.UserDesktopFolderPath, "other.appref-ms")))
             File.WriteAllText(shortcut, string.Empty);
 
-        foreach (IUninstallStep step in new IUninstallStep[] { new RemoveRegistryKeys(section), new RemoveStartMenuEntry(section, fileSystem), new RemoveUninstallEntry(section) })
-            step.Execute();
+        new ClickOnceUninstaller(section, fileSystem).Uninstall();
 
         Assert.All(keys, key => Assert.False(Exists(string.Format(key, "mirinex")), key));
         Assert.All(keys, key => Assert.True(Exists(string.Format(key, "other")), key));
         Assert.All(shortcuts, shortcut => Assert.False(File.Exists(shortcut), shortcut));
         Assert.False(Directory.Exists("Teldalio"));
         Assert.True(File.Exists(Path.Combine(fileSystem.UserDesktopFolderPath, "other.appref-ms")));
+        section.Reload();
+        Assert.False(section.Exists);
+    }
+
+    [Fact]
+    public void AStepThatThrowsDoesNotStopTheStepsAfterIt()
+    {
+        Key(@"Marks\broken_app", ("appid", AppId("broken")));
+        Key(@"Components\broken_app");
+        var section = Section("broken");
+
+        // A file system without folder paths makes the start-menu step throw.
+        new ClickOnceUninstaller(section, DispatchProxy.Create<ISetupFileSystem, NullAnswers>()).Uninstall();
+
+        Assert.False(Exists(@"Marks\broken_app"));
         section.Reload();
         Assert.False(section.Exists);
     }
@@ -96,6 +112,11 @@ public class U04ClickOnceCleanupTests : IDisposable
         using var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey($@"{SideBySide}\{path}");
         foreach (var (name, value) in values)
             key.SetValue(name, Encoding.ASCII.GetBytes(value), RegistryValueKind.Binary);
+    }
+
+    public class NullAnswers : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo targetMethod, object[] args) => null;
     }
 
     private static bool Exists(string path)

@@ -3,40 +3,34 @@ using miriNex.Setup.Web;
 
 namespace miriNex.Setup.Tests;
 
-public class U07RootUrlTests : IRootUrlProbe
+public class U07RootUrlTests
 {
-    /// <summary>
-    /// The installer's probe, handed in to the session: one timed request through
-    /// HttpProbeRequestFactory, where a root that does not answer counts as unsuccessful.
-    /// </summary>
-    public Task<RootUrlProbeResult> ProbeAsync(string rootUrl, string relativeUri, TimeSpan timeout) => Task.Run(() =>
-    {
-        var clock = new StopwatchElapsedTimeSource();
-        try
-        {
-            using var request = new HttpProbeRequestFactory().Create(rootUrl, relativeUri, (int)timeout.TotalMilliseconds);
-            using var response = request.GetResponse();
-            return new RootUrlProbeResult(rootUrl, response.IsSuccessful && new StreamReader(response.GetResponseStream()).ReadToEnd() == "probe", clock.ElapsedMilliseconds);
-        }
-        catch (WebException)
-        {
-            return new RootUrlProbeResult(rootUrl, false, clock.ElapsedMilliseconds);
-        }
-    });
+    private readonly IRootUrlProbe _probe = new HttpRootUrlProbe(new HttpProbeRequestFactory());
 
     [Fact]
-    public async Task ProbingMakesTheRootThatAnswersCurrentAndMovesTheSilentOneLast()
+    public async Task TheServiceUsesTheFastestRootKeepsToTheRestrictionAndGivesAFailingConsumerTheNextRoot()
     {
-        string silentRoot;
+        string closedRoot;
         using (var closed = new LoopbackServer(200, string.Empty))
-            silentRoot = closed.Url;
-        using var root = new LoopbackServer(200, "probe");
-        var selection = new RootUrlSelection([silentRoot, root.Url]);
+            closedRoot = closed.Url;
+        using var slow = new LoopbackServer(async _ => { await Task.Delay(1000); return (200, "probe"); });
+        using var unavailable = new LoopbackServer(503, "busy");
+        using var fast = new LoopbackServer(200, "probe");
+        var service = new BestRootUrlService([closedRoot, slow.Url, unavailable.Url, fast.Url], _probe);
 
-        await new RootUrlProbeSession(this, TaskScheduler.Default, selection.ApplyProbeResult).Start(selection.GetPriorityOrderedRootUrls(), "probe.txt");
+        await service.ProbeRootUrls("probe.txt");
 
-        Assert.Equal([root.Url, silentRoot], selection.GetPriorityOrderedRootUrls());
-        Assert.Equal(root.Url, selection.CurrentRootUrl);
+        Assert.Equal(fast.Url, service.UseBestRootUrl(rootUrl => rootUrl));
+        var tried = new List<string>();
+        await service.ExecuteWithBestRootUrl(rootUrl => { tried.Add(rootUrl); return rootUrl == fast.Url ? throw new WebException("failed") : Task.CompletedTask; });
+        Assert.Equal([fast.Url, slow.Url], tried);
+
+        tried.Clear();
+        service.KeepOnlyRootUrls([unavailable.Url, closedRoot]);
+        Assert.Equal(2, service.RootUrlsCount);
+        var failure = Assert.Throws<WebException>(() => service.UseBestRootUrl<string>(rootUrl => { tried.Add(rootUrl); throw new WebException(rootUrl); }));
+        Assert.Equal(new HashSet<string> { closedRoot, unavailable.Url }, tried.ToHashSet());
+        Assert.Equal((2, tried[1]), (tried.Count, failure.Message));
     }
 
     [Fact]
@@ -75,7 +69,7 @@ public class U07RootUrlTests : IRootUrlProbe
     {
         var results = 0;
 
-        var session = new RootUrlProbeSession(this, TaskScheduler.Default, _ => results++).Start(["http://unused.invalid/"], "probe.txt");
+        var session = new RootUrlProbeSession(_probe, TaskScheduler.Default, _ => results++).Start(["http://unused.invalid/"], "probe.txt");
 
         Assert.True(session.IsCompletedSuccessfully);
         Assert.Equal(0, results);
