@@ -48,10 +48,11 @@ internal class TaskSequentialExecutor : ITaskSequentialExecutor, IDisposable
 
         // Atomic swap, so concurrent calls still form a single chain. A link ends only when the
         // link before it and this job have both ended, so a job cancelled while queued does not
-        // let the next one start while earlier jobs still run.
+        // let the next one start while earlier jobs still run. ContinueWhenAll, unlike WhenAll,
+        // leaves no faulted task behind for a failed job, so nothing goes unobserved.
         var link = new TaskCompletionSource();
         var oldTask = Interlocked.Exchange(ref _lastTask, link.Task);
-        Task.WhenAll(oldTask, newTask).ContinueWith(_ => link.SetResult());
+        Task.Factory.ContinueWhenAll(new[] { oldTask, newTask }, _ => link.SetResult());
         var commonCancellationToken = publicCancellationTotalTokenSource.Token;
 
         // Cancelling before the job starts completes tcs at once, and the job is skipped.
