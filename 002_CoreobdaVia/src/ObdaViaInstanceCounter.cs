@@ -6,19 +6,12 @@ namespace Core.obdaVia
 	{
 		public uint Increment(T instance)
 		{
-			uint actualCount;
-			if (!_counterByHashCode.TryGetValue(instance, out actualCount))
-			{
-				actualCount = 0;
-			}
-
-			// Counts start at one for a first-seen value and grow per equal key; passing
-			// uint.MaxValue throws OverflowException instead of wrapping to zero.
-			actualCount = checked(actualCount + 1);
-			_counterByHashCode.AddOrUpdate(instance,
-				actualCount,
-				(_, __) => actualCount);
-			return actualCount;
+			// Counts start at one for a first-seen value and grow per equal key from the stored
+			// count, so concurrent calls lose no increment; passing uint.MaxValue throws
+			// OverflowException instead of wrapping to zero.
+			return _counterByHashCode.AddOrUpdate(instance,
+				1,
+				(_, actualCount) => checked(actualCount + 1));
 		}
 
 		private readonly ConcurrentDictionary<T, uint> _counterByHashCode = new ConcurrentDictionary<T,uint>();

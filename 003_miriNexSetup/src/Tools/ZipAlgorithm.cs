@@ -130,17 +130,27 @@ public class ZipAlgorithm : IZipAlgorithm
                 _fileSystemService.CreateFolder(folderPath);
             }
 
-            using (var toolStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(ZipToolResourceName))
-            using (var fileStreamWrapper = _fileSystemService.CreateFile(toolPath))
+            // A missing resource or a failed copy leaves no partial tool behind, so the next call
+            // extracts it again.
+            try
             {
-                if (toolStream == null)
+                using (var toolStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(ZipToolResourceName))
+                using (var fileStreamWrapper = _fileSystemService.CreateFile(toolPath))
                 {
-                    throw new InvalidOperationException();
-                }
+                    if (toolStream == null)
+                    {
+                        throw new InvalidOperationException();
+                    }
 
-                // Flushed with true before the file is closed and then run.
-                toolStream.CopyTo(fileStreamWrapper.Stream);
-                fileStreamWrapper.Flush(true);
+                    // Flushed with true before the file is closed and then run.
+                    toolStream.CopyTo(fileStreamWrapper.Stream);
+                    fileStreamWrapper.Flush(true);
+                }
+            }
+            catch
+            {
+                _fileSystemService.DeleteFile(toolPath, false);
+                throw;
             }
 
             // A file written off Windows has no run bit, so the user's is set before the tool runs.

@@ -109,18 +109,28 @@ namespace miriNex.Setup.Tools
                     _fileSystemService.CreateFolder(toolFolderPath);
                 }
 
-                using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(ZipToolResourceName))
-                using (var fileStreamWrapper = _fileSystemService.CreateFile(toolPath))
+                // A missing resource or a failed copy leaves no partial tool behind, so the next call
+                // extracts it again.
+                try
                 {
-                    if (stream == null)
+                    using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(ZipToolResourceName))
+                    using (var fileStreamWrapper = _fileSystemService.CreateFile(toolPath))
                     {
-                        throw new InvalidOperationException();
-                    }
+                        if (stream == null)
+                        {
+                            throw new InvalidOperationException();
+                        }
 
-                    stream.CopyTo(fileStreamWrapper.Stream);
-                    // Flushing to disk before the handle is closed means the tool is fully written
-                    // before 7-Zip is launched.
-                    fileStreamWrapper.Flush(true);
+                        stream.CopyTo(fileStreamWrapper.Stream);
+                        // Flushing to disk before the handle is closed means the tool is fully written
+                        // before 7-Zip is launched.
+                        fileStreamWrapper.Flush(true);
+                    }
+                }
+                catch
+                {
+                    _fileSystemService.DeleteFile(toolPath, false);
+                    throw;
                 }
 
                 // A file written off Windows has no run bit, so the user's is set before the tool runs.

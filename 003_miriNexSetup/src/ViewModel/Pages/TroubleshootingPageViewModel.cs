@@ -171,7 +171,7 @@ namespace miriNex.Setup.ViewModel.Pages
                 {
                     task.Exception?.Handle(_ => true);
 
-                    SetSubmitResult(task.IsFaulted);
+                    SetSubmitResult(task.IsFaulted || task.IsCanceled);
                 }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
