@@ -72,11 +72,12 @@ public class U04ClickOnceCleanupTests : IDisposable
     public void AMarkWithoutAComponentIsRemovedAlone()
     {
         Key(@"Marks\lonely_app", ("appid", AppId("lonely")));
+        Key(@"Marks\lonely_dep", ("implication!lonely_app", "x"));
         Key(@"Components\other_app");
 
         new RemoveRegistryKeys(Section("lonely")).Execute();
 
-        Assert.False(Exists(@"Marks\lonely_app"));
+        Assert.False(Exists(@"Marks\lonely_app") || Exists(@"Marks\lonely_dep"));
         Assert.True(Exists(@"Components\other_app"));
     }
 
