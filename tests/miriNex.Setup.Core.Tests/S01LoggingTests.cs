@@ -57,4 +57,37 @@ public class S01LoggingTests
 
         Assert.Equal("third\nfourth-line\n", Encoding.UTF8.GetString(target.GetLogs()[0].Content));
     }
+
+    [Fact]
+    public void CloseEndsWhileATargetFailsAndALaterPushCompletes()
+    {
+        var engine = new SetupLoggerEngine([new SetupLoggerFileTarget(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "setup.log"))]);
+        engine.PushAsync("installing").Wait();
+
+        Assert.True(Task.Run(engine.Close).Wait(5_000));
+        Assert.True(engine.PushAsync("after close").Wait(5_000));
+    }
+
+    [Fact]
+    public void CloseReturnsOnlyAfterTheLastMessageIsWritten()
+    {
+        var target = new SlowTarget();
+        var engine = new SetupLoggerEngine([target]);
+
+        engine.PushAsync("last");
+        engine.Close();
+
+        Assert.Equal(["last"], target.Lines);
+    }
+
+    private sealed class SlowTarget : ISetupLoggerTarget
+    {
+        public List<string> Lines { get; } = [];
+
+        public void Push(string message)
+        {
+            Thread.Sleep(300);
+            Lines.Add(message);
+        }
+    }
 }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using miriNex.Setup.FileSystem;
 
 namespace miriNex.Setup.Core.Tests;
@@ -34,6 +35,24 @@ public class S05ProductFolderTests : IDisposable
     }
 
     [Fact]
+    public void NoProductFolderMeansNoTempVersions()
+    {
+        Assert.Empty(new ProductFolderManager(new SetupFileSystem("Product")).GetExistingVersionsTemp());
+    }
+
+    [Fact]
+    public void AVersionFolderThatCannotBeDeletedFailsTheRemoval()
+    {
+        var fileSystem = new SetupFileSystem("Product");
+        var manager = new ProductFolderManager(FolderInUse.Wrap<ISetupFileSystem>(fileSystem));
+        var version = new Version(1, 2, 3, 4);
+        fileSystem.Service.CreateFolder(manager.GetVersionFolderPath(version));
+
+        Assert.Throws<SetupException>(() => manager.RemoveVersion(version, true));
+        manager.RemoveVersion(version, false);
+    }
+
+    [Fact]
     public void FileOperationsCopyDeeplyAndMoveOnlyOntoAFreeFolder()
     {
         var fileSystem = new SetupFileSystem("Product");
@@ -66,4 +85,26 @@ public class S05ProductFolderTests : IDisposable
     }
 
     public void Dispose() => _home.Dispose();
+
+    /// <summary>
+    /// The file system, except that deleting a folder fails as it does for a folder in use.
+    /// </summary>
+    public class FolderInUse : DispatchProxy
+    {
+        private object _inner;
+
+        public static T Wrap<T>(object inner)
+        {
+            var proxy = Create<T, FolderInUse>();
+            ((FolderInUse)(object)proxy)._inner = inner;
+            return proxy;
+        }
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args) => targetMethod.Name switch
+        {
+            "get_Service" => Wrap<ISetupFileSystemService>(((ISetupFileSystem)_inner).Service),
+            nameof(ISetupFileSystemService.DeleteFolder) => (bool)args[2] ? throw new IOException("The folder is in use.") : false,
+            _ => targetMethod.Invoke(_inner, args),
+        };
+    }
 }

@@ -46,6 +46,20 @@ public class S08UninstallTests
         Assert.Null(Microsoft.Win32.Registry.CurrentUser.OpenSubKey(UninstallSection.UninstallRegistryPath + @"\" + name + "_backup"));
     }
 
+    [Theory]
+    [InlineData("4.8")]
+    [InlineData("4.8.1")]
+    public void AShortDisplayVersionIsWrittenAndReadBack(string version)
+    {
+        var name = "miriNex-" + Guid.NewGuid();
+        new UninstallSection(name) { DisplayName = "miriNex", DisplayVersion = Version.Parse(version) }.Write();
+
+        var section = new UninstallSection(name);
+
+        Assert.Equal(Version.Parse(version), section.DisplayVersion);
+        section.Remove();
+    }
+
     [Fact]
     public void ValuesOfAnotherKindReadAsMissing()
     {

@@ -65,6 +65,15 @@ public class S11ZipTests : IDisposable, ISetupExternalProcessFactory
         Assert.Equal(result, zip.Decode("app.7z", _folder));
     }
 
+    [Fact]
+    public void AToolThatReadsItsInputGetsEndOfInput()
+    {
+        var run = Task.Run(() => new SetupExternalProcessFactory().Create("cat").Run());
+
+        Assert.True(run.Wait(10_000));
+        Assert.Equal(0, run.Result);
+    }
+
     public void Dispose() => Directory.Delete(_folder, true);
 
     private sealed class ExitCodeProcess(int exitCode) : IExternalProcess

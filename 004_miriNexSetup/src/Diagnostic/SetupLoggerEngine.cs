@@ -33,16 +33,16 @@ namespace miriNex.Setup.Diagnostic
 
 		public Task PushAsync(string message)
 		{
-			// After Close, messages are dropped, and the returned task is never started.
+			// After Close, messages are dropped, and an already completed task is returned.
 			if (_isClosed)
-				return new Task(() => { });
+				return Task.CompletedTask;
 
 			_buffer.Enqueue(message);
 
-			// While a drain holds the slot, the new message is picked up by that drain's loop.
-			// There is a short race between the check and the dequeue.
+			// While a drain holds the slot, the new message is picked up by that drain's loop, or,
+			// when it came after that loop's last dequeue, by the drain that follows it.
 			if (_semaphore.CurrentCount == 0)
-				return _processingTask.NotNull();
+				return _processingTask.NotNull().ContinueWith(_ => ProcessInternal(ShortWaitingTimeout));
 
 			_processingTask = Task.Factory.StartNew(() => ProcessInternal(ShortWaitingTimeout));
 			return _processingTask;
@@ -55,40 +55,55 @@ namespace miriNex.Setup.Diagnostic
 			if (!_semaphore.Wait(blockingTimeout))
 				return;
 
+			Exception failure = null;
 			try
 			{
 				while (_buffer.TryDequeue(out var dequeue))
-					OnPush(dequeue);
-			}
-			catch (Exception ex)
-			{
-				// A target failure is queued as a message, so the error is written by a later
-				// drain instead of thrown.
-				_buffer.Enqueue(ex.Message + "\n" + ex.StackTrace);
+					failure = OnPush(dequeue) ?? failure;
 			}
 			finally
 			{
 				_semaphore.Release();
 			}
-		}
 
-		private void OnPush(string message)
-		{
-			foreach (var target in _targets)
-				target.Push(message);
+			// A target failure is queued as a message after the loop, so the error is written by a
+			// later drain instead of thrown, and a target that keeps failing cannot keep this
+			// drain running.
+			if (failure != null)
+				_buffer.Enqueue(failure.Message + "\n" + failure.StackTrace);
 		}
 
 		/// <summary>
-		/// Starts a final drain that waits up to 10 s for the slot, then spins until the queue is
-		/// empty.
+		/// Every target gets the message even when an earlier one throws; the last failure is
+		/// returned.
+		/// </summary>
+		private Exception OnPush(string message)
+		{
+			Exception failure = null;
+			foreach (var target in _targets)
+			{
+				try
+				{
+					target.Push(message);
+				}
+				catch (Exception ex)
+				{
+					failure = ex;
+				}
+			}
+			return failure;
+		}
+
+		/// <summary>
+		/// Runs a final drain that waits up to 10 s for the slot, so a drain still writing ends
+		/// first, and returns when the final drain has ended.
 		/// </summary>
 		public void Close()
 		{
 			if (_isClosed)
 				return;
 			_isClosed = true;
-			Task.Factory.StartNew(() => ProcessInternal(LongWaitingTimeout), TaskCreationOptions.LongRunning);
-			SpinWait.SpinUntil(() => _buffer.IsEmpty);
+			Task.Factory.StartNew(() => ProcessInternal(LongWaitingTimeout), TaskCreationOptions.LongRunning).Wait();
 		}
 	}
 }

@@ -133,6 +133,11 @@ namespace miriNex.Setup.FileSystem
 
         public Version[] GetExistingVersionsTemp()
         {
+            if (!_fileSystemService.ExistsFolder(_productFolderPath))
+            {
+                return new Version[0];
+            }
+
             return Directory
                    .EnumerateDirectories(_productFolderPath, "_apptemp_*", SearchOption.TopDirectoryOnly)
                    .Select(p => ParseVersionFromFolderPath(p, "_apptemp_"))
@@ -217,7 +222,7 @@ namespace miriNex.Setup.FileSystem
                 if (_fileSystemService.ExistsFolder(versionFolderPath))
                 {
                     _logger.Info($"Removing version \"{version.ProductFormat()}\" from folder \"{versionFolderPath}\"");
-                    _fileSystemService.DeleteFolder(versionFolderPath, true, false);
+                    _fileSystemService.DeleteFolder(versionFolderPath, true, true);
                     _logger.Info($"Version \"{version.ProductFormat()}\" successfully removed");
                 }
 

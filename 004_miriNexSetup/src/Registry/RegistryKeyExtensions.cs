@@ -73,7 +73,7 @@ namespace miriNex.Setup.Registry
 
         public static void SetVersion(this RegistryKey registryKey, string name, Version value)
         {
-            SetStringValue(registryKey, name, value.ToString(4));
+            SetStringValue(registryKey, name, value.ToString());
         }
 
         public static void SetDate(this RegistryKey registryKey, string name, DateTime value)

@@ -9,10 +9,15 @@ namespace miriNex.Setup.Shell
 	public class ShellShortcut : IShellShortcut
 	{
         /// <summary>
-        /// Buffer size for every string read from the link; longer values come back cut to this
-        /// length.
+        /// Buffer size, terminating null included, for the target and working directory read from
+        /// the link; longer values come back cut to one less than this length.
         /// </summary>
-        public const int MaxPathLength = 259;
+        public const int MaxPathLength = 260;
+
+        /// <summary>
+        /// Buffer size for the arguments, the longest command line a process can be given.
+        /// </summary>
+        public const int MaxArgumentsLength = short.MaxValue;
         private readonly IShellLinkW _shellLink;
 
         private string _target;
@@ -90,9 +95,9 @@ namespace miriNex.Setup.Shell
 
         private string GetArguments()
         {
-            var sb = new StringBuilder(MaxPathLength);
+            var sb = new StringBuilder(MaxArgumentsLength);
 
-            _shellLink.GetArguments(sb, MaxPathLength);
+            _shellLink.GetArguments(sb, MaxArgumentsLength);
 
             var arguments = sb.ToString();
             return arguments;

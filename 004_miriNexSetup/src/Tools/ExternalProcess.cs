@@ -31,9 +31,9 @@ namespace miriNex.Setup.Tools
             var arguments = string.Join(" ", args);
             _logger.Info("Starting external process " + _executableFile + " with arguments " + arguments);
 
-            // Stdin is redirected but never written, so the child cannot wait on console input
-            // from the user.
-            var process = Process.Start(new ProcessStartInfo(_executableFile)
+            // Stdin is redirected and closed once started, so a child that reads it gets end of
+            // input instead of waiting on console input from the user.
+            using var process = Process.Start(new ProcessStartInfo(_executableFile)
             {
                 CreateNoWindow = true,
                 UseShellExecute = false,
@@ -48,6 +48,7 @@ namespace miriNex.Setup.Tools
                 throw new InvalidOperationException("Unable to start \"" + Path.GetFileName(_executableFile) + "\"");
             }
 
+            process.StandardInput.Close();
             _logger.Info("External process successfully started");
 
             // Use tasks for reading, so it doesn't pile up the output buffers and block the process
@@ -99,12 +100,13 @@ namespace miriNex.Setup.Tools
         /// </summary>
         public bool RunInShell(string commandLine)
         {
-            return Process.Start(new ProcessStartInfo
+            using var process = Process.Start(new ProcessStartInfo
             {
                 FileName = _executableFile,
                 Arguments = commandLine,
                 UseShellExecute = true
-            }) != null;
+            });
+            return process != null;
         }
     }
 }
