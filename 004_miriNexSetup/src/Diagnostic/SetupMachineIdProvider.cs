@@ -34,7 +34,8 @@ namespace miriNex.Setup.Diagnostic
         private string Md5Hash(string input)
         {
             var inputBytes = Encoding.UTF8.GetBytes(input);
-            var hash = MD5.Create().ComputeHash(inputBytes);
+            using var md5 = MD5.Create();
+            var hash = md5.ComputeHash(inputBytes);
             var sb = new StringBuilder();
 
             for (var i = 0; i < hash.Length; i++)

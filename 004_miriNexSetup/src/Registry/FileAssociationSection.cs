@@ -109,8 +109,9 @@ namespace miriNex.Setup.Registry
                 try
                 {
                     using var registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_sectionSubKey);
-                    // Reload adds values to the current set without clearing it first, so values
-                    // deleted from the registry by others remain in the set.
+                    // The current set and the queued changes are dropped first, so values deleted
+                    // from the registry by others do not remain in the set.
+                    ResetInternal();
                     Exists = ReadInternal(registryKey);
 
                     break;
@@ -155,10 +156,11 @@ namespace miriNex.Setup.Registry
                 }
             }
 
-            // The queues are not cleared after being applied, so every later Write applies them
-            // again.
+            // The queues are cleared once applied, so a later Write does not apply them again.
             _openWithSet.UnionWith(_openWithToAddSet);
             _openWithSet.ExceptWith(_openWithToDeleteSet);
+            _openWithToAddSet.Clear();
+            _openWithToDeleteSet.Clear();
         }
 
         private bool ReadInternal(RegistryKey registryKey)
@@ -169,7 +171,7 @@ namespace miriNex.Setup.Registry
             }
 
             // The default value is read as a string; if it is missing or another kind,
-            // DefaultProgId keeps its previous value.
+            // DefaultProgId stays null.
             if (registryKey.TryGetString(string.Empty, out var defaultProgId))
             {
                 DefaultProgId = _provider.ResolveProgId(defaultProgId);

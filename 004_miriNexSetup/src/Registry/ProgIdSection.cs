@@ -52,9 +52,10 @@ namespace miriNex.Setup.Registry
             }
             catch
             {
-                // On any failure the whole ProgId key is deleted, including values it held before
-                // this call, and the exception is then rethrown.
-                Remove();
+                // On any failure a ProgId key that did not exist before is deleted; an existing one
+                // keeps the values it held. The exception is then rethrown.
+                if (!Exists)
+                    Remove();
                 throw;
             }
         }

@@ -221,10 +221,10 @@ namespace miriNex.Setup.Registry
             }
             catch
             {
-                // A failed write deletes the whole key, not just the new values. Any entry that
-                // existed before this call is lost along with it, and the original exception is
-                // then rethrown.
-                Remove();
+                // A failed write deletes the whole key only when it did not exist before; an entry
+                // that existed keeps its values. The original exception is then rethrown.
+                if (!Exists)
+                    Remove();
                 throw;
             }
         }
@@ -293,6 +293,13 @@ namespace miriNex.Setup.Registry
         /// </summary>
         public void RestoreBackupRegistryKey()
         {
+            // With no backup there is nothing to restore from, so the section is left as it is.
+            using (var backupKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_backupRegistryKey))
+            {
+                if (backupKey == null)
+                    return;
+            }
+
             // The section is deleted first so the restore does not merge the restored values with
             // the current ones.
             Remove();
@@ -302,9 +309,9 @@ namespace miriNex.Setup.Registry
                     Microsoft.Win32.Registry.CurrentUser.CreateWritableSubKey(_sectionSubKey))
                 using (var backupKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_backupRegistryKey))
                 {
-                    // With no backup present, this return still leaves an empty section key
-                    // behind, created by the using statement above. Exists stays false even though
-                    // that key is there.
+                    // Reached only when the backup was removed since the check above: this return
+                    // still leaves an empty section key behind, created by the using statement
+                    // above. Exists stays false even though that key is there.
                     if (backupKey == null)
                         return;
                     CopyRegistryKey(backupKey, currentKey);

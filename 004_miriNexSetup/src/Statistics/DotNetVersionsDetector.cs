@@ -65,7 +65,8 @@ namespace miriNex.Setup.Statistics
                     foreach (var versionKeyName in ndpKey.GetSubKeyNames().Except(new[] { "CDF", "v4", "v4.0" }))
                     {
                         // A missing SP value counts as 0, for example key "v3.5" gives "v3.5_sp0".
-                        var sp = Convert.ToInt32(ndpKey.OpenSubKey(versionKeyName)?.GetValue("SP", 0));
+                        using var versionKey = ndpKey.OpenSubKey(versionKeyName);
+                        var sp = Convert.ToInt32(versionKey?.GetValue("SP", 0));
                         var version = new DotNetVersion($"{versionKeyName}_sp{sp}");
                         dotnetVersions.Add(version);
                     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace miriNex.Setup.Tools
 {
@@ -33,7 +34,7 @@ namespace miriNex.Setup.Tools
             for (var i = 0; i < args.Length - 1; i++)
             {
                 result.Append('"');
-                result.Append(args[i]);
+                result.Append(Escape(args[i]));
                 result.Append("\" ");
             }
 
@@ -41,11 +42,18 @@ namespace miriNex.Setup.Tools
             if (args.Length != 0)
             {
                 result.Append('"');
-                result.Append(args[args.Length - 1]);
+                result.Append(Escape(args[args.Length - 1]));
                 result.Append('"');
             }
 
             return result.ToString();
         }
+
+        /// <summary>
+        /// Doubles the backslashes before a quote or the closing quote and escapes each quote, so
+        /// the quoted argument parses back unchanged.
+        /// </summary>
+        private static string Escape(string argument) =>
+            Regex.Replace(argument, @"(\\*)(""|\z)", match => match.Groups[1].Value + match.Groups[1].Value + (match.Groups[2].Value.Length == 0 ? string.Empty : "\\\""));
     }
 }
