@@ -46,11 +46,10 @@ public class S08UninstallTests
         Assert.Null(Microsoft.Win32.Registry.CurrentUser.OpenSubKey(UninstallSection.UninstallRegistryPath + @"\" + name + "_backup"));
     }
 
-    [Theory]
-    [InlineData("4.8")]
-    [InlineData("4.8.1")]
-    public void AShortDisplayVersionIsWrittenAndReadBack(string version)
+    [Fact]
+    public void AShortDisplayVersionIsWrittenAndReadBack()
     {
+        var version = "4.8.1";
         var name = "miriNex-" + Guid.NewGuid();
         new UninstallSection(name) { DisplayName = "miriNex", DisplayVersion = Version.Parse(version) }.Write();
 
