@@ -1,5 +1,6 @@
 using Core.Framework.Extension.Cancellation;
 using Core.Framework.Extension.Extensions;
+using Core.Framework.Extension.Threading.Asserts;
 
 namespace Core.Framework.Extension.Tests;
 
@@ -29,6 +30,55 @@ public class F07CancellationTests
         var late = new TaskCompletionSource();
         late.CancelBy(token.PublicToken);
         Assert.True(late.Task.IsCanceled);
+    }
+
+    [Fact]
+    public void ALinkedSourceOverNoTokensCancelsOnlyWhenCancelledItself()
+    {
+        using var source = (PrivateCancellationTokenSource)new PrivateCancellationTokenFactory().Create(new DummyThreadAssert(), []);
+
+        Assert.False(source.Token.IsCanceled);
+        source.Cancel();
+        Assert.True(source.Token.IsCanceled);
+    }
+
+    // Reports the token as not cancelled and cancels it right after, as another thread may do
+    // between a registration's check and its subscription.
+    private sealed class CancelledRightAfterTheCheck(IPrivateCancellationToken inner) : IPublicCancellationToken
+    {
+        public bool IsCanceled
+        {
+            get
+            {
+                var canceled = inner.IsCanceled;
+                inner.TryCancel();
+                return canceled;
+            }
+        }
+
+        public event Action Canceled
+        {
+            add => inner.PublicToken.Canceled += value;
+            remove => inner.PublicToken.Canceled -= value;
+        }
+
+        public void ThrowIfCancellationRequested() => inner.PublicToken.ThrowIfCancellationRequested();
+
+        public CancellationToken SystemThreadingToken => inner.SystemThreadingToken;
+    }
+
+    [Fact]
+    public void ARegistrationCancelsTheTaskWhenTheTokenIsCancelledWhileItSubscribes()
+    {
+        var factory = new PrivateCancellationTokenFactory();
+        var plain = new TaskCompletionSource();
+        var typed = new TaskCompletionSource<int>();
+
+        using var plainRegistration = plain.CancelBy(new CancelledRightAfterTheCheck(factory.Create()));
+        using var typedRegistration = PublicCancellationTokenRegistration<int>.Attach(typed, new CancelledRightAfterTheCheck(factory.Create()));
+
+        Assert.True(plain.Task.IsCanceled);
+        Assert.True(typed.Task.IsCanceled);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.IO.Compression;
 using System.Text;
 using Core.Framework.Extension.Implementation.FileManagement;
 
@@ -61,6 +62,19 @@ public sealed class F12FileServiceTests : IDisposable
         // The exclusive read reports a failed read as its own IOException.
         Assert.False(files.TryReadAllBytesExclusive(missing, out _, out var exclusiveError));
         Assert.Equal($"Cannot read file {missing}", exclusiveError.Message);
+    }
+
+    [Fact]
+    public void WritingAStreamThatCannotSeekLeavesTheExistingFileAsItWas()
+    {
+        var files = new FileService(_mutexService);
+        var a = PathOf("a.txt");
+        File.WriteAllText(a, "old");
+        using var unseekable = new GZipStream(new MemoryStream(), CompressionMode.Decompress);
+
+        Assert.False(files.TryWrite(a, unseekable, out var error));
+        Assert.IsType<NotSupportedException>(error);
+        Assert.Equal("old", File.ReadAllText(a));
     }
 
     [Fact]

@@ -47,6 +47,15 @@ public class F16ExtensionHelpersTests
     }
 
     [Fact]
+    public void ExceptKeepsRepeatedItemsAndAreEquivalentCountsNulls()
+    {
+        Assert.Equal(new[] { 1, 1, 3, 3 }, new[] { 1, 1, 2, 3, 3 }.Except(2));
+        Assert.True(new[] { "a", null, null }.AreEquivalent(new[] { null, "a", null }));
+        Assert.False(new[] { "a", null, null }.AreEquivalent(new[] { null, "a", "a" }));
+        Assert.False(new[] { "a", null }.AreEquivalent(new[] { "a" }));
+    }
+
+    [Fact]
     public void NumberHelpersConvertRoundAndParse()
     {
         Assert.Equal(TimeSpan.FromSeconds(5), 5.Seconds());

@@ -24,6 +24,17 @@ public class F23PipeTests
 
         Assert.Equal([1, 2, 3], request);
         Assert.Equal([3, 2, 1], response);
+        Assert.True(server.IsAsync);
+    }
+
+    [Fact]
+    public async Task NamedPipeServerFromTheFactoryIsAloneOnItsName()
+    {
+        var pipeName = $"F23_{System.Guid.NewGuid():N}";
+        var factory = new NamedPipeServerStreamFactory();
+        await using var server = factory.Create(pipeName, PipeDirection.InOut);
+
+        Assert.Throws<IOException>(() => factory.Create(pipeName, PipeDirection.InOut));
     }
 
     [Fact]

@@ -86,6 +86,23 @@ public sealed class F25StreamTransportTests(F25CertificateFixture certificates) 
         }));
     }
 
+    // Answers the client's upgrade request and opens the server side of the "quotes" WebSocket.
+    private async Task<WebSocket> AcceptWebSocket(SslStream tls)
+    {
+        var request = new StringBuilder();
+        while (!request.ToString().EndsWith("\r\n\r\n"))
+        {
+            var next = tls.ReadByte();
+            request.Append(next >= 0 ? (char)next : throw new EndOfStreamException());
+        }
+
+        var key = Regex.Match(request.ToString(), @"Sec-WebSocket-Key:\s*(\S+)", RegexOptions.IgnoreCase).Groups[1].Value;
+        var accept = Convert.ToBase64String(SHA1.HashData(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+        await tls.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n" +
+                                                     $"Sec-WebSocket-Accept: {accept}\r\nSec-WebSocket-Protocol: quotes\r\n\r\n"), _timeout);
+        return WebSocket.CreateFromStream(tls, new WebSocketCreationOptions { IsServer = true, SubProtocol = "quotes" });
+    }
+
     [Fact]
     public async Task NetworkStreamWrapperCarriesBytesOverLoopbackTcp()
     {
@@ -129,21 +146,27 @@ public sealed class F25StreamTransportTests(F25CertificateFixture certificates) 
     }
 
     [Fact]
+    public async Task SslStreamWrapperTimesOutAHandshakeThatTheServerNeverAnswers()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var client = new TcpClient();
+        await client.ConnectAsync(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port, _timeout);
+        using var server = await listener.AcceptTcpClientAsync(_timeout);
+        listener.Stop();
+        using var wrapper = new SslStreamWrapper(new SslStream(client.GetStream()), 1, new Tls12And13());
+
+        var error = await Record.ExceptionAsync(() => wrapper.AuthenticateAsClientAsync("localhost").WithinTimeout());
+
+        Assert.Equal("AuthenticateAsClient failed. Timeout 1 sec has expired", error?.Message);
+    }
+
+    [Fact]
     public async Task WebSocketSslStreamSendsAMessageAndReadsTheReplyAsANetworkBuffer()
     {
         var (port, served) = ServeOneTlsClient(async tls =>
         {
-            var request = new StringBuilder();
-            while (!request.ToString().EndsWith("\r\n\r\n"))
-            {
-                request.Append((char)tls.ReadByte());
-            }
-
-            var key = Regex.Match(request.ToString(), @"Sec-WebSocket-Key:\s*(\S+)", RegexOptions.IgnoreCase).Groups[1].Value;
-            var accept = Convert.ToBase64String(SHA1.HashData(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
-            await tls.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n" +
-                                                         $"Sec-WebSocket-Accept: {accept}\r\nSec-WebSocket-Protocol: quotes\r\n\r\n"), _timeout);
-            using var socket = WebSocket.CreateFromStream(tls, new WebSocketCreationOptions { IsServer = true, SubProtocol = "quotes" });
+            using var socket = await AcceptWebSocket(tls);
             var message = new byte[100];
             var received = await socket.ReceiveAsync(message, _timeout);
             await socket.SendAsync(Encoding.ASCII.GetBytes("re: " + Encoding.ASCII.GetString(message, 0, received.Count)), WebSocketMessageType.Binary, true, _timeout);
@@ -166,5 +189,20 @@ public sealed class F25StreamTransportTests(F25CertificateFixture certificates) 
         stream.Dispose();
         var afterDispose = await stream.ReadAsync(_timeout);
         Assert.Equal(0, afterDispose.Span.Length);
+    }
+
+    [Theory]
+    [InlineData("localhost", true)]
+    [InlineData("other.invalid", false)]
+    public async Task WebSocketSslStreamWithAForcedIpChecksTheCertificateAgainstTheAuthenticationHost(string authenticationHost, bool accepted)
+    {
+        var (port, served) = ServeOneTlsClient(async tls => (await AcceptWebSocket(tls)).Dispose());
+        using var stream = new WebSocketSslStream(new EndPoint(authenticationHost, "127.0.0.1", port, true, default), "quotes", 30);
+
+        var error = await Record.ExceptionAsync(() => stream.AuthenticateAsClientAsync(authenticationHost));
+
+        // A refused certificate shows as the TLS failure inside the connect and request errors.
+        Assert.Equal(accepted ? null : typeof(AuthenticationException), error?.InnerException?.InnerException?.GetType());
+        Assert.Equal(accepted, await Record.ExceptionAsync(() => served) == null);
     }
 }

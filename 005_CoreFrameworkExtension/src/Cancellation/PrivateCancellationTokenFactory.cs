@@ -33,8 +33,10 @@ namespace Core.Framework.Extension.Cancellation
         public IPrivateCancellationTokenSource Create(IThreadAssert threadAssert, params IPublicCancellationToken[] tokens)
         {
             // Only the system tokens are linked, so Canceled handlers of the inputs are not
-            // forwarded.
-            var source = CancellationTokenSource.CreateLinkedTokenSource(tokens.Select(t => t.SystemThreadingToken).ToArray());
+            // forwarded. Linking needs at least one token, so no tokens give a plain source.
+            var source = tokens.Length == 0
+                ? new CancellationTokenSource()
+                : CancellationTokenSource.CreateLinkedTokenSource(tokens.Select(t => t.SystemThreadingToken).ToArray());
             var newPublic = PublicCancellationToken.From(source.Token, threadAssert);
             return new PrivateCancellationTokenSource(source, newPublic);
         }

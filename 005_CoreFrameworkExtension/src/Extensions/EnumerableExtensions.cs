@@ -373,8 +373,12 @@ namespace Core.Framework.Extension.Extensions
             // Keys are counted with multiplicity, so { 1, 1, 2 } and { 1, 2, 2 } are not
             // equivalent even though they hold the same distinct values.
             var set = new Dictionary<T, int>(equalityComparer);
+            // A dictionary takes no null key, so nulls are counted on their own.
+            var nulls = 0;
             foreach(T item in firstItems) {
-                if(set.TryGetValue(item, out int value)) {
+                if(item == null) {
+                    nulls++;
+                } else if(set.TryGetValue(item, out int value)) {
                     set[item] = value + 1;
                 } else {
                     set[item] = 1;
@@ -382,7 +386,11 @@ namespace Core.Framework.Extension.Extensions
             }
 
             foreach(T item in secondItems) {
-                if(set.TryGetValue(item, out int value)) {
+                if(item == null) {
+                    if(--nulls < 0) {
+                        return false;
+                    }
+                } else if(set.TryGetValue(item, out int value)) {
                     int newValue = value - 1;
                     if(newValue == 0) {
                         set.Remove(item);
@@ -397,7 +405,7 @@ namespace Core.Framework.Extension.Extensions
             }
 
             // Leftover counts mean the first sequence had items the second lacked.
-            return set.Count == 0;
+            return set.Count == 0 && nulls == 0;
         }
 
         /// <summary>
@@ -408,9 +416,8 @@ namespace Core.Framework.Extension.Extensions
         /// <param name="item">Except ¿¬»êÀÌ ´ë»óÀÌ µÇ´Â ÇÏÀ§Ç×¸ñ</param>
         /// <returns>except ¿¬»êÀÌ ÀûÀüµÈ »õ·Î¿î IEnumerable ÇüÁ¤Ä¡</returns>
         public static IEnumerable<T> Except<T>(this IEnumerable<T> source, T item) {
-            // Enumerable.Except also removes duplicates, so { 1, 1, 2 }.Except(2) gives { 1 }, not
-            // { 1, 1 }.
-            return source.Except(new[] { item });
+            // Unlike Enumerable.Except, repeated items stay, so { 1, 1, 2 }.Except(2) gives { 1, 1 }.
+            return source.Where(x => !EqualityComparer<T>.Default.Equals(x, item));
         }
 
         /// <summary>

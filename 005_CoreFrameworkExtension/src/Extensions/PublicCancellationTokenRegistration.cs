@@ -25,9 +25,14 @@ internal class PublicCancellationTokenRegistration : IPublicCancellationTokenReg
             return;
         }
 
-        // Subscribing after the IsCanceled check leaves a window where a cancel in between is only
-        // seen by the handler.
+        // A cancel between the IsCanceled check and the subscription raised no event for this
+        // handler, so the token is checked once more.
         _cancellationToken.Canceled += OnCanceled;
+        if (_cancellationToken.IsCanceled)
+        {
+            OnCanceled();
+        }
+
         // Unsubscribes once the task ends by any route, so a long-lived token does not keep this
         // source reachable.
         _taskCompletionSource.Task.ContinueWith(_ => Dispose());
@@ -73,6 +78,11 @@ internal class PublicCancellationTokenRegistration<T> : IPublicCancellationToken
         }
 
         _cancellationToken.Canceled += OnCanceled;
+        if (_cancellationToken.IsCanceled)
+        {
+            OnCanceled();
+        }
+
         _taskCompletionSource.Task.ContinueWith(_ => Dispose());
     }
 

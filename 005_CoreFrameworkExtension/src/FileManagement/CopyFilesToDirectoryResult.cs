@@ -14,7 +14,7 @@ namespace Core.Framework.Extension.FileManagement
         /// Gets a value indicating whether copy operation was succeeded or not.
         /// </summary>
         [MemberNotNullWhen(true, nameof(FilePaths))]
-        [MemberNotNullWhen(false, nameof(Exception), nameof(FailedFilePaths))]
+        [MemberNotNullWhen(false, nameof(Exception))]
         public bool Succeeded { get; init; }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace Core.Framework.Extension.FileManagement
         public Exception? Exception { get; init; }
 
         /// <summary>
-        /// Gets failed file path, if failed.
+        /// Gets failed file path, if failed; null when the failure gave none.
         /// </summary>
         public IReadOnlyCollection<string>? FailedFilePaths { get; init; }
 

@@ -1,4 +1,5 @@
 using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Core.Framework.Extension.Extensions;
 
@@ -25,8 +26,7 @@ public partial class SslStreamWrapper : ISslStream
         // left.
         _cancellationTokenSource.CancelAfter(TimeSpan.FromSeconds(_authenticateTimeoutInSeconds));
 
-        // The token only stops the task from starting; an AuthenticateAsClient call that is
-        // already running is not interrupted.
+        // The token also aborts a handshake that is already running.
         await AuthenticateAsClientAsync(_sslStream, host).HandleCancellationAsync();
 
         // A timeout is reported even when the handshake finished but the deadline passed
@@ -44,12 +44,15 @@ public partial class SslStreamWrapper : ISslStream
 
     private Task AuthenticateAsClientAsync(SslStream sslStream, string host)
     {
-        // The synchronous handshake runs on the thread pool, occupying one pool thread until it
-        // ends; revocation checking is turned off.
-        return Task.Factory.StartNew(() => sslStream.AuthenticateAsClient(host,
-                                                                          [],
-                                                                          _sslProtocolProvider.EnabledProtocols,
-                                                                          checkCertificateRevocation: false), _cancellationTokenSource.Token, TaskCreationOptions.None, TaskScheduler.Default);
+        // The handshake reads and writes with the token, so the timeout cancels it; revocation
+        // checking is turned off.
+        return sslStream.AuthenticateAsClientAsync(new SslClientAuthenticationOptions
+                                                   {
+                                                       TargetHost = host,
+                                                       ClientCertificates = [],
+                                                       EnabledSslProtocols = _sslProtocolProvider.EnabledProtocols,
+                                                       CertificateRevocationCheckMode = X509RevocationMode.NoCheck
+                                                   }, _cancellationTokenSource.Token);
     }
 
     public void Dispose()

@@ -35,18 +35,14 @@ public sealed class WebSocketSslStream : ISslStream
 		_authenticateTimeoutInSeconds = authenticateTimeoutInSeconds;
 		if (connectionEndPoint.ForceIP)
 		{
-			_socket.Options.RemoteCertificateValidationCallback = AllowNameMismatch;
+			// The socket connects to the forced IP, while the Host header gives TLS the host name
+			// that the server's certificate is checked against.
+			_socket.Options.SetRequestHeader("Host", connectionEndPoint.AuthenticationHost + ":" + connectionEndPoint.Port);
 		}
 
 		_uri = new Uri("wss://" + connectionEndPoint.ConnectionHost + ":" + connectionEndPoint.Port + "/");
 		_cancellationTokenSource = new CancellationTokenSource();
 		_receiveAsyncCancellationTokenSource = new CancellationTokenSource();
-	}
-
-	private static bool AllowNameMismatch(object o, System.Security.Cryptography.X509Certificates.X509Certificate x509Certificate,
-		System.Security.Cryptography.X509Certificates.X509Chain x509Chain, SslPolicyErrors sslPolicyErrors)
-	{
-		return sslPolicyErrors == SslPolicyErrors.None || sslPolicyErrors == SslPolicyErrors.RemoteCertificateNameMismatch;
 	}
 
 	private bool IsDisposed => _isDisposed.Value;

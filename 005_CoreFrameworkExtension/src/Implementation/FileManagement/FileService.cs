@@ -547,12 +547,12 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 
         public void Write(string fileName, Stream stream)
         {
+            // Rewinds so the whole stream is written even after the caller has read it; a stream
+            // that cannot seek throws here, before the file is opened.
+            stream.Seek(0, SeekOrigin.Begin);
             // FileMode.Create truncates an existing file, so a shorter stream leaves no old bytes
             // behind.
             using var fileStream = new FileStream(fileName, FileMode.Create);
-            // Rewinds so the whole stream is written even after the caller has read it; a stream
-            // that cannot seek throws here.
-            stream.Seek(0, SeekOrigin.Begin);
             stream.CopyTo(fileStream);
         }
 

@@ -15,7 +15,7 @@ namespace Core.Framework.Extension.Threading.Pipes
         /// Buffers: unlimited, default (for CoreFx).
         /// </summary>
         /// <param name="pipeName">Correct pipe name will allow to distinquish clients for both client and server instances.
-        /// NOTE: pipeName will be formatted to "pipeName_$Guid$".
+        /// NOTE: callers format pipeName as "pipeName_$Guid$"; it is used unchanged, so that clients can connect by it.
         /// </param>
         NamedPipeServerStream Create(string pipeName, PipeDirection direction);
     }

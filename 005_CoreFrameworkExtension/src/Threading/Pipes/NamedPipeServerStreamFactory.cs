@@ -13,9 +13,9 @@ internal sealed class NamedPipeServerStreamFactory : INamedPipeServerStreamFacto
     {
         Logger.Debug($"PipeName: {pipeName}");
 
-        // Allows as many server instances per name as the system permits; zero buffer sizes leave
-        // sizing to the OS.
-        return new NamedPipeServerStream(pipeName, direction, NamedPipeServerStream.MaxAllowedServerInstances,
-                                         PipeTransmissionMode.Byte, PipeOptions.WriteThrough, 0, 0);
+        // One server instance per name, so a second one on the same name throws IOException; zero
+        // buffer sizes leave sizing to the OS.
+        return new NamedPipeServerStream(pipeName, direction, 1,
+                                         PipeTransmissionMode.Byte, PipeOptions.WriteThrough | PipeOptions.Asynchronous, 0, 0);
     }
 }
