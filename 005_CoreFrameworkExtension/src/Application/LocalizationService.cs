@@ -8,7 +8,7 @@ public class LocalizationService : ILocalizationService
 {
     protected readonly ICurrentCultureProvider CurrentCultureProvider;
     /// <summary>
-    /// Static, so it is shared by every instance and records the most recent caller's thread.
+    /// Static, so it is shared by every instance and records the culture found by the first call.
     /// </summary>
     private static CultureInfo? _originalCulture;
 
@@ -19,9 +19,9 @@ public class LocalizationService : ILocalizationService
 
     public virtual void ApplySettingsToCurrentThread()
     {
-        // Captured before the overwrite; a second call on the same thread therefore stores the
+        // Captured before the overwrite, by the first call only, so a later call does not store the
         // culture that was already applied.
-        _originalCulture = Thread.CurrentThread.CurrentCulture;
+        _originalCulture ??= Thread.CurrentThread.CurrentCulture;
         // Only the calling thread is affected; other threads keep their own cultures.
         Thread.CurrentThread.CurrentCulture = CurrentCultureProvider.CurrentCulture;
         Thread.CurrentThread.CurrentUICulture = CurrentCultureProvider.CurrentUiCulture;

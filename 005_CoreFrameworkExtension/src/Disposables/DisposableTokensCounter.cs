@@ -27,12 +27,11 @@ namespace Core.Framework.Extension.Disposables
         }
 
         /// <summary>
-        /// Disposing the same token again finds the set already empty, so the event fires again.
+        /// Disposing the same token again removes nothing, so the event does not fire again.
         /// </summary>
         private void RemoveToken(IDisposable token)
         {
-            _tokens.Remove(token);
-            if (_tokens.Count == 0)
+            if (_tokens.Remove(token) && _tokens.Count == 0)
             {
                 LastTokenDisposed.Raise();
             }

@@ -22,9 +22,9 @@ namespace Core.Framework.Extension.Extensions
 		{
 			checked
 			{
-				// An empty list gives Count - 1 = -1, which matches IndexOf's not-found result, so
-				// any item counts as last. With duplicates only the first occurrence is compared.
-				return list.IndexOf(item) == list.Count - 1;
+				// Compares the last element itself, so an empty list has no last item and an
+				// earlier duplicate does not hide it.
+				return list.Count > 0 && EqualityComparer<T>.Default.Equals(list[list.Count - 1], item);
 			}
 		}
 

@@ -15,9 +15,9 @@ namespace Core.Framework.Extension.Utils
             }
 
             var escapedDesiredName = GetEscapeRegexpString(desiredName);
-            // Unanchored and case-sensitive, unlike the ignore-case check above, so "Report (3)"
-            // also matches inside "Old Report (3) copy".
-            var regExp = new Regex(escapedDesiredName + " \\((\\d*)\\)");
+            // Unanchored, so "Report (3)" also matches inside "Old Report (3) copy"; case is
+            // ignored, as in the check above.
+            var regExp = new Regex(escapedDesiredName + " \\((\\d*)\\)", RegexOptions.IgnoreCase);
             var matches = existingNameList
                 .Select(existingName => regExp.Match(existingName))
                 .Where(match => match.Success)

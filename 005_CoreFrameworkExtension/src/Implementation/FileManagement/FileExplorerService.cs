@@ -67,7 +67,7 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 
 			try
 			{
-				Process.Start(processStartInfo);
+				Process.Start(processStartInfo)?.Dispose();
 			}
 			catch (Win32Exception ex)
 			{
@@ -84,7 +84,7 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 
 			try
 			{
-				Process.Start(processStartInfo);
+				Process.Start(processStartInfo)?.Dispose();
 			}
 			catch (Win32Exception ex)
 			{
@@ -100,7 +100,7 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 					try
 					{
 						processStartInfo.Arguments = directoryFullName;
-						Process.Start(processStartInfo);
+						Process.Start(processStartInfo)?.Dispose();
 						return;
 					}
 					catch (Exception ex1)

@@ -59,7 +59,7 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 			// Launch failures are logged and swallowed, never rethrown to the caller.
 			try
 			{
-				Process.Start(startInfo: processStartInfo);
+				Process.Start(startInfo: processStartInfo)?.Dispose();
 			}
 			catch (Win32Exception exc)
 			{
@@ -79,7 +79,7 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 			};
             try
             {
-                Process.Start(startInfo: processStartInfo);
+                Process.Start(startInfo: processStartInfo)?.Dispose();
             }
             catch (Win32Exception exc)
             {
@@ -95,7 +95,7 @@ namespace Core.Framework.Extension.Implementation.FileManagement
                         // The same start info is reused with just the parent folder as argument,
                         // so explorer opens the folder without selecting the item.
                         processStartInfo.Arguments = directoryFullName;
-                        Process.Start(startInfo: processStartInfo);
+                        Process.Start(startInfo: processStartInfo)?.Dispose();
                     }
                     catch (Exception exception)
                     {
