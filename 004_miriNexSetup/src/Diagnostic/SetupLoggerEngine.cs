@@ -39,10 +39,10 @@ namespace miriNex.Setup.Diagnostic
 
 			_buffer.Enqueue(message);
 
-			// While a drain holds the slot, the new message is picked up by that drain's loop, or,
-			// when it came after that loop's last dequeue, by the drain that follows it.
+			// While a drain holds the slot, the new message is picked up by that drain, in its loop
+			// or, when it came after the loop's last dequeue, in the round after the release.
 			if (_semaphore.CurrentCount == 0)
-				return _processingTask.NotNull().ContinueWith(_ => ProcessInternal(ShortWaitingTimeout));
+				return _processingTask.NotNull();
 
 			_processingTask = Task.Factory.StartNew(() => ProcessInternal(ShortWaitingTimeout));
 			return _processingTask;
@@ -50,21 +50,27 @@ namespace miriNex.Setup.Diagnostic
 
 		private void ProcessInternal(int blockingTimeout = ShortWaitingTimeout)
 		{
-			// If the slot cannot be taken in time, this attempt gives up and the messages stay
-			// queued for the next drain.
-			if (!_semaphore.Wait(blockingTimeout))
-				return;
-
 			Exception failure = null;
-			try
+			// A message queued after the loop's last dequeue but before the release found the slot
+			// taken and started no drain, so this drain takes the slot again for it.
+			do
 			{
-				while (_buffer.TryDequeue(out var dequeue))
-					failure = OnPush(dequeue) ?? failure;
+				// If the slot cannot be taken in time, this attempt gives up and the messages stay
+				// queued for the next drain.
+				if (!_semaphore.Wait(blockingTimeout))
+					break;
+
+				try
+				{
+					while (_buffer.TryDequeue(out var dequeue))
+						failure = OnPush(dequeue) ?? failure;
+				}
+				finally
+				{
+					_semaphore.Release();
+				}
 			}
-			finally
-			{
-				_semaphore.Release();
-			}
+			while (!_buffer.IsEmpty);
 
 			// A target failure is queued as a message after the loop, so the error is written by a
 			// later drain instead of thrown, and a target that keeps failing cannot keep this
