@@ -84,7 +84,7 @@ public readonly struct TargetFramework : IEquatable<TargetFramework>
         var knownMoniker = index >= 0 ? moniker.Substring(0, index) : moniker;
         var known = WellKnownTargetFrameworks.SingleOrDefault(f => f.Moniker.Equals(knownMoniker, StringComparison.OrdinalIgnoreCase));
         if (known.IsUnknown)
-            targetFramework = TargetFramework.Unknown;
+            targetFramework = Unknown;
         else
             targetFramework = known.WithMoniker(moniker);
         return !targetFramework.IsUnknown;
@@ -160,9 +160,9 @@ public readonly struct TargetFramework : IEquatable<TargetFramework>
     /// </summary>
     public static readonly ICollection<TargetFramework> WellKnownTargetFrameworks = Array.AsReadOnly(new[]
     {
-        TargetFramework.Net6_0, TargetFramework.Net8_0, Net9_0, TargetFramework.Net10_0,
+        Net6_0, Net8_0, Net9_0, Net10_0,
         new TargetFramework(".NETCoreApp", "v5.0", "net5.0", TargetFrameworkFamily.NetCore),
-        TargetFramework.NetFramework4_0, 
+        NetFramework4_0, 
         new TargetFramework(".NETFramework", "v4.5", "net45", TargetFrameworkFamily.NetFramework), 
         new TargetFramework(".NETFramework", "v4.5.1", "net451", TargetFrameworkFamily.NetFramework), 
         new TargetFramework(".NETFramework", "v4.5.2", "net452", TargetFrameworkFamily.NetFramework), 
