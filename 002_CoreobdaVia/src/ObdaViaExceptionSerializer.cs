@@ -21,8 +21,7 @@ namespace Core.obdaVia
 		{
 			var hashCode = ComposeHashCode(exception);
 
-			var title = $"Exception {hashCode} in {_productNameWithVersion}:";
-			return title;
+			return $"Exception {hashCode} in {_productNameWithVersion}:";
 		}
 
 		/// <summary>

@@ -4,7 +4,7 @@ namespace Core.obdaVia
     {
         public static uint CalculateHash(string customString)
         {
-            var hash = (uint) 1;
+            var hash = 1u;
             foreach (var code in customString)
             {
                 // Multiplication and XOR wrap modulo 2^32, and an empty string hashes to 1.

@@ -43,8 +43,7 @@ namespace Core.obdaVia.Extensions
         /// </summary>
         public static uint CalculateCode(this StackTrace @this)
         {
-            var hashOfException = 0u;
-            return CombineStackTrace(hashOfException, @this);
+            return CombineStackTrace(0u, @this);
         }
 
         public static string FormatCode(uint exceptionCode, string? prefix)
