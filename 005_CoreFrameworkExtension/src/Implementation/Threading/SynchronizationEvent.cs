@@ -22,8 +22,7 @@ namespace Core.Framework.Extension.Implementation.Threading
 
         public bool WaitOne()
         {
-            // A -1 ms timeout means wait indefinitely.
-            return WaitOne(TimeSpan.FromMilliseconds(-1));
+            return WaitOne(Timeout.InfiniteTimeSpan);
         }
 
         public bool WaitOne(TimeSpan timeout)

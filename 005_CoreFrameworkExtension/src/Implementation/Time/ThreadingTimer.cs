@@ -10,7 +10,7 @@ namespace Core.Framework.Extension.Implementation.Time
 
         public ThreadingTimer(Action callback, int delayInMilliseconds)
         {
-            _timer = new Timer(InvokeCallback, callback, delayInMilliseconds, -1);
+            _timer = new Timer(InvokeCallback, callback, delayInMilliseconds, Timeout.Infinite);
         }
 
         public ThreadingTimer(Action callback, int delayInMilliseconds, int period)
@@ -20,7 +20,7 @@ namespace Core.Framework.Extension.Implementation.Time
 
         public void Change(int delay)
         {
-            _timer.Change(delay, -1);
+            _timer.Change(delay, Timeout.Infinite);
         }
 
         public void Change(int delay, int period)
@@ -30,7 +30,7 @@ namespace Core.Framework.Extension.Implementation.Time
 
         public void Stop()
         {
-            _timer.Change(-1, -1);
+            _timer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
         private static void InvokeCallback(object state)
