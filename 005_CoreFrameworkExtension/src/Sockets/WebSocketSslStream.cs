@@ -78,8 +78,8 @@ public sealed class WebSocketSslStream : ISslStream
 			{
 				// ReSharper disable once MethodSupportsCancellation
 				result = await _socket.ReceiveAsync(buffer, _receiveAsyncCancellationTokenSource.Token);
-				var e = new ArraySegment<byte>(_readBuffer, 0, result.Count);
-				await _readMemoryStream.WriteAsync(e, cancellationToken);
+				var received = new ArraySegment<byte>(_readBuffer, 0, result.Count);
+				await _readMemoryStream.WriteAsync(received, cancellationToken);
 			} while (!result.EndOfMessage);
 
 			if (result.MessageType == WebSocketMessageType.Close)

@@ -38,7 +38,7 @@ public static class UIThreadPerformanceLog
     }
 
     [SuppressMessage("Critical Code Smell", "S1066:Collapsible \"if\" statements should be merged")]
-    private static void OnTimerTick(object c)
+    private static void OnTimerTick(object state)
     {
         if (IsAggregationEnabled)
         {
@@ -85,12 +85,12 @@ public static class UIThreadPerformanceLog
         if (!IsAggregationEnabled) return;
 
         // Key is "File.Member", e.g. "/src/Foo.cs" with member "Bar" gives "Foo.Bar".
-        var s = $"{callerFilePath.GetFileNameWithoutExtension()}.{callerMemberName}";
+        var key = $"{callerFilePath.GetFileNameWithoutExtension()}.{callerMemberName}";
 
         if (IsAggregationEnabled)
         {
             RunTimer();
-            AggregatedData.AddOrUpdate(s, _ => 0, (_, i) => i + 1);
+            AggregatedData.AddOrUpdate(key, _ => 0, (_, i) => i + 1);
         }
     }
 

@@ -35,8 +35,8 @@ namespace Core.Framework.Extension.Implementation.Compression
             // give a truncated archive.
             using (var compressionStream = new GZipStream(memoryStream, CompressionMode.Compress))
             {
-                using var resultStream = new MemoryStream(bytes, false);
-                resultStream.CopyTo(compressionStream);
+                using var sourceStream = new MemoryStream(bytes, false);
+                sourceStream.CopyTo(compressionStream);
             }
 
             return memoryStream.ToArray();

@@ -103,9 +103,9 @@ namespace Core.Framework.Extension.Implementation.FileManagement
 						Process.Start(processStartInfo)?.Dispose();
 						return;
 					}
-					catch (Exception ex1)
+					catch (Exception retryException)
 					{
-						Logger.Info(ex1);
+						Logger.Info(retryException);
 						Logger.Error("XT-10084 open folder without selecting file");
 						return;
 					}

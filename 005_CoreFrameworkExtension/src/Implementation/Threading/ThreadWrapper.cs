@@ -102,6 +102,6 @@ namespace Core.Framework.Extension.Implementation.Threading
         public ThreadState ThreadState => Thread.ThreadState;
         public ThreadPriority Priority { get => Thread.Priority; set => Thread.Priority = value; }
 
-        protected abstract void ThreadStart(object obj);
+        protected abstract void ThreadStart(object state);
     }
 }

@@ -9,7 +9,7 @@ namespace Core.Framework.Extension.Threading.Timers
     public class MainThreadDelayedCall : IMainThreadDelayedCall, IDisposable
     {
         private readonly Action _callback;
-        private readonly IMainThreadTimer _powerConsumingMainThreadTimer;
+        private readonly IMainThreadTimer _timer;
 
         public MainThreadDelayedCall(
             IMainThreadTimerFactory timerFactory,
@@ -18,14 +18,14 @@ namespace Core.Framework.Extension.Threading.Timers
         {
             _callback = callback;
 
-            _powerConsumingMainThreadTimer = timerFactory.Create(OnTimer, delayInterval, 
+            _timer = timerFactory.Create(OnTimer, delayInterval, 
                 true, TimerPriority.Normal, ScheduleMode.WaitForHandlerCompletionGuarantiesMinIntervalBetweenTicks);
         }
 
         public void Dispose()
         {
-            _powerConsumingMainThreadTimer.Dispose();
-            _powerConsumingMainThreadTimer.Tick -= OnTimer;
+            _timer.Dispose();
+            _timer.Tick -= OnTimer;
         }
 
         private void OnTimer()

@@ -11,17 +11,17 @@ namespace Core.Framework.Extension.Threading.Timers
     [Export(InstanceKind.DependencyInjectionFrameworkManaged, typeof(IMainThreadDelayedCallFactory))]
     public class MainThreadDelayedCallFactory : IMainThreadDelayedCallFactory
     {
-        private readonly IMainThreadTimerFactory _powerConsumingMainThreadTimerFactory;
+        private readonly IMainThreadTimerFactory _mainThreadTimerFactory;
 
-        public MainThreadDelayedCallFactory(IMainThreadTimerFactory powerConsumingMainThreadTimerFactory)
+        public MainThreadDelayedCallFactory(IMainThreadTimerFactory mainThreadTimerFactory)
         {
-            _powerConsumingMainThreadTimerFactory = powerConsumingMainThreadTimerFactory;
+            _mainThreadTimerFactory = mainThreadTimerFactory;
         }
 
         public IMainThreadDelayedCall Create(Action action, TimeSpan delayInterval)
         {
             // No argument checks happen here. A null action fails only when the delay ends.
-            return new MainThreadDelayedCall(_powerConsumingMainThreadTimerFactory, action, delayInterval);
+            return new MainThreadDelayedCall(_mainThreadTimerFactory, action, delayInterval);
         }
     }
 }
