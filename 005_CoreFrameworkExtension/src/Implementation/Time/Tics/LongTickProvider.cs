@@ -12,7 +12,7 @@ namespace Core.Framework.Extension.Implementation.Time.Tics {
         /// <summary>
         /// 2^32, the count of distinct int values, added back when the int counter wraps.
         /// </summary>
-        private const long IntRange = (long)int.MaxValue - (long)int.MinValue + 1;
+        private const long IntRange = (long)int.MaxValue - int.MinValue + 1;
 
         public LongTickProvider(IIntTickProvider intTickProvider) {
             this._intTickProvider = intTickProvider;
@@ -37,7 +37,7 @@ namespace Core.Framework.Extension.Implementation.Time.Tics {
         }
 
         private static long CalculateDelta(int currentTickCount, int previousTickCount) {
-            var delta = (long)(currentTickCount) - (long)(previousTickCount);
+            var delta = (long)currentTickCount - previousTickCount;
             // Compensate for int rollover
             if (currentTickCount < previousTickCount) {
                 // Previous int.MaxValue and current int.MinValue give -4294967295, plus IntRange
