@@ -48,16 +48,12 @@ namespace Core.Framework.Extension.Implementation.Compression
         /// </summary>
         public Stream CreateGZip(Stream stream, bool isStreamOwner = false)
         {
-            var outputStream = new GZipOutputStream(stream) { IsStreamOwner = isStreamOwner };
-
-            return outputStream;
+            return new GZipOutputStream(stream) { IsStreamOwner = isStreamOwner };
         }
 
         public Stream OpenReadGZip(Stream stream, bool isStreamOwner = false)
         {
-            var gZipInputStream = new GZipInputStream(stream) { IsStreamOwner = isStreamOwner };
-
-            return gZipInputStream;
+            return new GZipInputStream(stream) { IsStreamOwner = isStreamOwner };
         }
     }
 }

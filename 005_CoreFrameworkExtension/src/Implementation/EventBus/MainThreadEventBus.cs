@@ -58,10 +58,9 @@ namespace Core.Framework.Extension.Implementation.EventBus
             {
                 try
                 {
-                    var wrapperCopy = callbackWrapper;
                     // Only queues the call, so Send returns before any callback runs. Exceptions
                     // thrown inside a callback are therefore not caught by the catch below.
-                    _mainThreadDispatcher.ExecuteAsync(() => wrapperCopy.Invoke(message), DispatcherPriority.Middle, Cancellation.PublicCancellationToken.None);
+                    _mainThreadDispatcher.ExecuteAsync(() => callbackWrapper.Invoke(message), DispatcherPriority.Middle, Cancellation.PublicCancellationToken.None);
                 }
                 catch (Exception ex)
                 {
