@@ -35,8 +35,8 @@ namespace Core.Framework.Extension.Implementation.Compression
             // give a truncated archive.
             using (var compressionStream = new GZipStream(memoryStream, CompressionMode.Compress))
             {
-                using var resultStream = new MemoryStream(bytes, false);
-                resultStream.CopyTo(compressionStream);
+                using var sourceStream = new MemoryStream(bytes, false);
+                sourceStream.CopyTo(compressionStream);
             }
 
             return memoryStream.ToArray();
@@ -48,16 +48,12 @@ namespace Core.Framework.Extension.Implementation.Compression
         /// </summary>
         public Stream CreateGZip(Stream stream, bool isStreamOwner = false)
         {
-            var outputStream = new GZipOutputStream(stream) { IsStreamOwner = isStreamOwner };
-
-            return outputStream;
+            return new GZipOutputStream(stream) { IsStreamOwner = isStreamOwner };
         }
 
         public Stream OpenReadGZip(Stream stream, bool isStreamOwner = false)
         {
-            var gZipInputStream = new GZipInputStream(stream) { IsStreamOwner = isStreamOwner };
-
-            return gZipInputStream;
+            return new GZipInputStream(stream) { IsStreamOwner = isStreamOwner };
         }
     }
 }
