@@ -38,10 +38,10 @@ public class SetupArgs
             if (ContainsAny(args, out int index, "broker"))
             {
                 var valueIndex = index + 1;
-                string str = args.ElementAtOrDefault(valueIndex);
+                string brokerName = args.ElementAtOrDefault(valueIndex);
                 logger.Info(
-                    $"[XT-13630] Key index: {index}, Value index: {valueIndex}, Value: '{str}'.");
-                ImmutableSimplifiedBrokerName = str;
+                    $"[XT-13630] Key index: {index}, Value index: {valueIndex}, Value: '{brokerName}'.");
+                ImmutableSimplifiedBrokerName = brokerName;
             }
         }
     }

@@ -42,10 +42,10 @@ namespace miriNex.Setup.Progress
 				// Remaining ticks; a step larger than this is cut down so the running total never
 				// passes _totalTicks, e.g. total 10, current 8, request 5 becomes 2. A total of 0
 				// means no known total, and no step is cut.
-				int num = checked(_totalTicks - _currentTicks);
-				if (_totalTicks > 0 && incrementTicks > num)
+				int remainingTicks = checked(_totalTicks - _currentTicks);
+				if (_totalTicks > 0 && incrementTicks > remainingTicks)
 				{
-					incrementTicks = num;
+					incrementTicks = remainingTicks;
 				}
 				// Nothing left (or a zero request) sends no update; a negative request is not
 				// rejected here.

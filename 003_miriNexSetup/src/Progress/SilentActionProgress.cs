@@ -33,17 +33,17 @@ namespace miriNex.Setup.Progress
 			_cancellationToken.ThrowIfCancellationRequested();
 			lock (_syncObject)
 			{
-				int num = checked(_totalTicks - _currentTicks);
+				int remainingTicks = checked(_totalTicks - _currentTicks);
 				// Clamp to the remaining ticks so the total reported never exceeds _totalTicks; a
 				// total of 0 means no known total and nothing is clamped.
-				int num2 = ((incrementTicks <= num || _totalTicks == 0) ? incrementTicks : num);
-				if (num2 != 0)
+				int stepTicks = ((incrementTicks <= remainingTicks || _totalTicks == 0) ? incrementTicks : remainingTicks);
+				if (stepTicks != 0)
 				{
-					Interlocked.Add(ref _currentTicks, num2);
+					Interlocked.Add(ref _currentTicks, stepTicks);
 					// A missing formatter or null title still yields an empty field, keeping the
 					// field count fixed.
-					string parameter = _stepTitleFormatter?.Invoke(_currentTicks, _totalTicks) ?? string.Empty;
-					SendMessage("ACTION_STEP", parameter, num2);
+					string stepTitle = _stepTitleFormatter?.Invoke(_currentTicks, _totalTicks) ?? string.Empty;
+					SendMessage("ACTION_STEP", stepTitle, stepTicks);
 				}
 			}
 		}
@@ -63,10 +63,10 @@ namespace miriNex.Setup.Progress
 		private void SendMessage(string action, params object[] args)
 		{
 			StringBuilder stringBuilder = new StringBuilder(action);
-			foreach (object obj in args)
+			foreach (object arg in args)
 			{
 				stringBuilder.Append('|');
-				stringBuilder.Append(obj);
+				stringBuilder.Append(arg);
 			}
 			_outWriter.WriteLine(stringBuilder.ToString());
 		}

@@ -29,12 +29,12 @@ namespace miriNex.Setup.ViewModel
 
         #region ICommand
 
-        void ICommand.Execute(object d)
+        void ICommand.Execute(object parameter)
         {
             _execute();
         }
 
-        bool ICommand.CanExecute(object d)
+        bool ICommand.CanExecute(object parameter)
         {
             bool result;
 
