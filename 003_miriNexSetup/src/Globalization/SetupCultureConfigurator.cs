@@ -20,7 +20,7 @@ namespace miriNex.Setup.Globalization
 			{
 				if (isSilentMode)
 				{
-					currentCulture = GetCultureByName("en-US") ?? CultureInfo.CurrentCulture;
+					currentCulture = GetCultureByName(EnglishCultureName) ?? CultureInfo.CurrentCulture;
 				}
 				else
 				{
@@ -34,7 +34,7 @@ namespace miriNex.Setup.Globalization
 				// en-US is fatal.
 				if (currentCulture == null)
 				{
-					CultureInfo cultureInfo = GetCultureByName("en-US") ?? throw new System.Exception("en-US culture not found.");
+					CultureInfo cultureInfo = GetCultureByName(EnglishCultureName) ?? throw new System.Exception("en-US culture not found.");
 					classLogger.Warn("Requested culture not found. " + cultureInfo.Name + " will be used instead.", false);
 					currentCulture = cultureInfo;
 				}

@@ -25,7 +25,7 @@ namespace miriNex.Setup.Progress
 			_stepTitleFormatter = stepTitleFormatter;
 			_outWriter = outWriter;
 			_cancellationToken = cancellationToken;
-			SendMessage("ACTION_START", actionTitle, _totalTicks);
+			SendMessage(SilentSetupConstants.ActionStart, actionTitle, _totalTicks);
 		}
 
 		public void StepWithIncrement(int incrementTicks)
@@ -43,7 +43,7 @@ namespace miriNex.Setup.Progress
 					// A missing formatter or null title still yields an empty field, keeping the
 					// field count fixed.
 					string stepTitle = _stepTitleFormatter?.Invoke(_currentTicks, _totalTicks) ?? string.Empty;
-					SendMessage("ACTION_STEP", stepTitle, stepTicks);
+					SendMessage(SilentSetupConstants.ActionStep, stepTitle, stepTicks);
 				}
 			}
 		}
@@ -65,7 +65,7 @@ namespace miriNex.Setup.Progress
 			StringBuilder stringBuilder = new StringBuilder(action);
 			foreach (object arg in args)
 			{
-				stringBuilder.Append('|');
+				stringBuilder.Append(SilentSetupConstants.ActionMessageSeparator);
 				stringBuilder.Append(arg);
 			}
 			_outWriter.WriteLine(stringBuilder.ToString());
@@ -75,7 +75,7 @@ namespace miriNex.Setup.Progress
 		{
 			// Cancellation throws before ACTION_END is written.
 			_cancellationToken.ThrowIfCancellationRequested();
-			SendMessage("ACTION_END");
+			SendMessage(SilentSetupConstants.ActionEnd);
 		}
 	}
 }

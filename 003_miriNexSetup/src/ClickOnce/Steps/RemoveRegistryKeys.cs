@@ -170,7 +170,7 @@ namespace miriNex.Setup.ClickOnce.Steps
 
                                     // The value name is ImplicationHeader followed by the root
                                     // key, which is the same form ClickOnceRegistry parses.
-                                    dependedMarkKey.DeleteValue("implication!" + rootMark.Key);
+                                    dependedMarkKey.DeleteValue(ClickOnceRegistry.ImplicationHeader + rootMark.Key);
                                 }
 
                                 continue;
