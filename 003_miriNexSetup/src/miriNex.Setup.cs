@@ -17,21 +17,18 @@ public class SetupArgs
     /// </summary>
     public SetupArgs([NotNull] string[] args, ISetupLogger logger)
     {
-        int i;
-        IsSilent = ContainsAny(args, out i, "s", "silent");
-        IsLoggingEnabled = ContainsAny(args, out i, "l", "logs");
-        Arch86 = ContainsAny(args, out i, "arch86");
+        IsSilent = ContainsAny(args, out _, "s", "silent");
+        IsLoggingEnabled = ContainsAny(args, out _, "l", "logs");
+        Arch86 = ContainsAny(args, out _, "arch86");
         {
             int index;
             // ElementAtOrDefault gives null when the key is the last argument. The next argument
             // is taken as is, even if it is another flag.
-            string logOutputPath = ContainsAny(args, out index, "log-output-path") ? args.ElementAtOrDefault(index + 1) : null;
-            LogOutputPath = logOutputPath;
+            LogOutputPath = ContainsAny(args, out index, "log-output-path") ? args.ElementAtOrDefault(index + 1) : null;
         }
         {
             int index;
-            string cultureName = ContainsAny(args, out index, "culture") ? args.ElementAtOrDefault(index + 1) : null;
-            CultureName = cultureName;
+            CultureName = ContainsAny(args, out index, "culture") ? args.ElementAtOrDefault(index + 1) : null;
         }
         {
             // Only the first "broker" key counts. A missing value leaves the name null.
