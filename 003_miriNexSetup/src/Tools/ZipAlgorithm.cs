@@ -179,7 +179,7 @@ public class ZipAlgorithm : IZipAlgorithm
         }
         catch (Exception ex)
         {
-            Logger.Info(ex, (string) null);
+            Logger.Info(ex, null);
         }
     }
     #endregion
