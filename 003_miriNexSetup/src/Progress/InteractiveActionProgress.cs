@@ -34,7 +34,7 @@ namespace miriNex.Setup.Progress
 
 		public void StepWithIncrement(int incrementTicks)
 		{
-			Logger.Info($"Started method: {"StepWithIncrement"}, incrementTicks={incrementTicks}");
+			Logger.Info($"Started method: {nameof(StepWithIncrement)}, incrementTicks={incrementTicks}");
 			_cancellationToken.ThrowIfCancellationRequested();
 			lock (_syncObject)
 			{
