@@ -1,5 +1,3 @@
-using Core.Framework.Extension.Logs;
-
 namespace Core.Framework.Extension.Application.Instrumentation.Log
 {
     public static class LogConstants
