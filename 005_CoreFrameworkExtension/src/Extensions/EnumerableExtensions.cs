@@ -108,15 +108,15 @@ namespace Core.Framework.Extension.Extensions
             if(items == null) return -1;
             // Stays -1 unless some item matches; every item is enumerated because a later match
             // replaces an earlier one.
-            int scalarIndex = -1;
+            int lastMatchIndex = -1;
             int index = 0;
             foreach(T item in items) {
                 if(predicate(item)) {
-                    scalarIndex = index;
+                    lastMatchIndex = index;
                 }
                 index++;
             }
-            return scalarIndex;
+            return lastMatchIndex;
         }
 
         /// <summary>
@@ -220,8 +220,8 @@ namespace Core.Framework.Extension.Extensions
                 Array.Copy(baseArray, index, buffer, 0, count);
                 return buffer;
             }
-            if(list is BigList<T> expList) {
-                expList.CopyTo(index, buffer, 0, count);
+            if(list is BigList<T> bigList) {
+                bigList.CopyTo(index, buffer, 0, count);
                 return buffer;
             }
             // Any other IList implementation is rejected here instead of being copied item by
@@ -331,8 +331,8 @@ namespace Core.Framework.Extension.Extensions
         public static bool IsEmpty<T>(this IEnumerable<T> items) {
             // Non-generic ICollection gives the count without enumerating; other sequences only
             // have their first element pulled by Any.
-            if(items is ICollection ff) {
-                return ff.Count == 0;
+            if(items is ICollection collection) {
+                return collection.Count == 0;
             } else {
                 return !items.Any();
             }
@@ -477,8 +477,8 @@ namespace Core.Framework.Extension.Extensions
         /// <param name="source">±æÀÌ¸¦ ¼ÂÀÕÇÏ·Á´Â ÇÏÀ§Ç×¸ñ ¸ñ·Ï</param>
         /// <returns>ÇÏÀ§Ç×¸ñÀÇ ¼ö</returns>
         public static int Count(this System.Collections.IEnumerable source) {
-            if(source is System.Collections.ICollection tt) {
-                return tt.Count;
+            if(source is System.Collections.ICollection collection) {
+                return collection.Count;
             }
             // Sequences without ICollection are fully enumerated to count them.
             return Enumerable.Count(source.Cast<object>());
