@@ -104,10 +104,8 @@ namespace Core.Framework.Extension.Extensions
             Func<T1, bool> wherePredicate = null)
         {
             // A null predicate skips filtering, so every item is projected.
-            var selectResult = (wherePredicate != null ? collection.Where(wherePredicate) : collection)
+            return (wherePredicate != null ? collection.Where(wherePredicate) : collection)
                 .Select(selectFunc);
-
-            return selectResult;
         }
 
         /// <summary>

@@ -31,8 +31,7 @@ namespace Core.Framework.Extension.Extensions
 		{
 			// Compiling is costly, so callers should cache the returned delegate rather than call
 			// this per access.
-			var getter = getterExpression.Compile();
-			return getter;
+			return getterExpression.Compile();
 		}
 
 		public static Action<TContainer, TProperty> InitializeSetter<TContainer, TProperty>(this Expression<Func<TContainer, TProperty>> getter)
@@ -52,11 +51,9 @@ namespace Core.Framework.Extension.Extensions
 			var containerArgument = Expression.Parameter(typeof(TContainer), "container");
 			var propertyValue = Expression.Parameter(typeof(TProperty), "property");
 
-			Action<TContainer, TProperty> setAction = Expression.Lambda<Action<TContainer, TProperty>>(
+			return Expression.Lambda<Action<TContainer, TProperty>>(
 				Expression.Call(containerArgument, methodInfo, new Expression[] { propertyValue }),
 				new ParameterExpression[] { containerArgument, propertyValue }).Compile();
-
-			return setAction;
 		}
 	}
 }
