@@ -15,7 +15,7 @@ namespace Core.Framework.Extension.Application.Instrumentation.Log
         {
             // The check runs at each start. Example label: "[MyView] Load".
             return TestTools.AreEnabled
-                       ? (IDisposable) new EnabledTimeLog("[" + (type != null ? type.Name : null) + "] " + name)
+                       ? new EnabledTimeLog("[" + type?.Name + "] " + name)
                        : EmptyDisposable.Instance;
         }
 
