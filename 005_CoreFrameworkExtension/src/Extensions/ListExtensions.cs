@@ -12,34 +12,25 @@ namespace Core.Framework.Extension.Extensions
 		/// </summary>
 		public static bool IsIndexInRange(this IList list, int index)
 		{
-			unchecked
-			{
-				return index >= 0 && index < list.Count;
-			}
+			return index >= 0 && index < list.Count;
 		}
 
 		public static bool IsLast<T>(this IList<T> list, T item)
 		{
-			checked
-			{
-				// Compares the last element itself, so an empty list has no last item and an
-				// earlier duplicate does not hide it.
-				return list.Count > 0 && EqualityComparer<T>.Default.Equals(list[list.Count - 1], item);
-			}
+			// Compares the last element itself, so an empty list has no last item and an
+			// earlier duplicate does not hide it.
+			return list.Count > 0 && EqualityComparer<T>.Default.Equals(list[list.Count - 1], item);
 		}
 
 		public static void ReverseContentWithoutBoxing<T>(this IList<T> list)
 		{
-			checked
+			// Swaps from both ends inward; an odd-length middle element stays put, and empty
+			// or one-element lists do nothing.
+			for (int i = 0, j = list.Count - 1; i < j; i++, j--)
 			{
-				// Swaps from both ends inward; an odd-length middle element stays put, and empty
-				// or one-element lists do nothing.
-				for (int i = 0, j = list.Count - 1; i < j; i++, j--)
-				{
-					var value = list[i];
-					list[i] = list[j];
-					list[j] = value;
-				}
+				var value = list[i];
+				list[i] = list[j];
+				list[j] = value;
 			}
 		}
 	}
