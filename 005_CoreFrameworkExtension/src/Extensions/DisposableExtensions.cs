@@ -4,27 +4,27 @@ namespace Core.Framework.Extension.Extensions
 {
     /// <summary>
     /// <see cref="IDisposable"/>, 
-    /// <see cref="Lazy{T}"/> ÇüÀ» À§ÇÑ È®Àå ¸Þ¼Òµå.
+    /// <see cref="Lazy{T}"/> 형을 위한 확장 메소드.
     /// </summary>
     public static class DisposableExtensions
     {
         /// <summary>
-        /// ÇØÁ¦ °¡´ÉÇÑ °´Ã¼ÀÎ °æ¿ì ÇØÁ¦ÇÕ´Ï´Ù.
+        /// 해제 가능한 객체인 경우 해제합니다.
         /// </summary>
         /// <remarks>
-        /// using µÈ ÂÊ¿¡ Null ·Î °Ë»ç°¡ ÇÊ¿äÇÏÁö ¾Ê½À´Ï´Ù. 
+        /// using 된 쪽에 Null 로 검사가 필요하지 않습니다. 
         /// IDL ÀÌ Null Ã¼Å© ÇÕ´Ï´Ù.
         /// </remarks>
-        /// <param name="disposable">ÇØÁ¦ÇÏ°íÀÚ ÇÏ´Â °³Ã¼</param>
+        /// <param name="disposable">해제하고자 하는 개체</param>
         public static void DisposeIfDisposable(this object disposable) {
             (disposable as IDisposable)?.Dispose();
         }
 
         /// <summary>
-        /// ÇØÁ¦ °¡´ÉÇÑ °³Ã¼ÀÎ °æ¿ì, Lazy·Î »ý¼ºµÈ¹Ù°¡ ÀÖ´Ù¸é ÇØÁ¦ÇÕ´Ï´Ù.
+        /// 해제 가능한 개체인 경우, Lazy로 생성된바가 있다면 해제합니다.
         /// </summary>
-        /// <typeparam name="T">ÇØÁ¦ ´ë»ó °´Ã¼</typeparam>
-        /// <param name="lazyDisposable">ÇØÁ¦ ¿©ºÎ¸¦ °Ë»ç ÇÒ Lazy °´Ã¼</param>
+        /// <typeparam name="T">해제 대상 객체</typeparam>
+        /// <param name="lazyDisposable">해제 여부를 검사 할 Lazy 객체</param>
         public static void DisposeIfCreated<T>(this Lazy<T> lazyDisposable)
             where T : IDisposable
         {

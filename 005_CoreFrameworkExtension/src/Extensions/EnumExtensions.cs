@@ -4,19 +4,19 @@ using System.Linq;
 namespace Core.Framework.Extension.Extensions
 {
     /// <summary>
-    /// Enum°ú °ü·ÃµÈ È®ÀåÈÞ´ö µ¥ÀÌÅÍ.
+    /// Enum과 관련된 확장휴덕 데이터.
     /// </summary>
     public static class EnumExtensions
     {
         /// <summary>
-        /// <typeparamref name="T"/>ÇüÅÂÀÇ ¸ðµç °ªÀ» ¾ò´Â´Ù. 
+        /// <typeparamref name="T"/>형태의 모든 값을 얻는다. 
         /// </summary>
         public static T[] GetValues<T>() {
             return Enum.GetValues(typeof(T)).Cast<T>().ToArray();
         }
 
         /// <summary>
-        /// ´ÙÀ½ ¿­°ÅÇü °ªÀ» ¹ÝÈ¯ÇÕ´Ï´Ù.
+        /// 다음 열거형 값을 반환합니다.
         /// </summary>
         public static T GetNextEnumValue<T>(this T current)
             where T : struct, Enum
@@ -31,7 +31,7 @@ namespace Core.Framework.Extension.Extensions
         }
 
 #pragma warning disable AV1551
-        /// <typeparam name="TEnum"><paramref name="value"/> ÀÇ enum ÅÂÀÔ</typeparam>
+        /// <typeparam name="TEnum"><paramref name="value"/> 의 enum 태입</typeparam>
         public static bool IsUnknownEnumValue<TEnum>(this TEnum value)
             where TEnum : Enum
         {

@@ -8,17 +8,17 @@ using System.Linq;
 namespace Core.Framework.Extension.Extensions
 {
     /// <summary>
-    /// <see cref="IEnumerable{T}"/> ÇüÀ¸·Î¼­³ª »ç¿ëµÇ´Â ¸Ó½Å·¯´×ÀÇ ÁöÇâ¼ºÀ» º¸¿©ÁÖÁö ¾Ê°í »ç¿ë¹ýÀÇ Æí¸®¼º¿¡ ÁÖ·ÂÇÏ´Â È®Àå¸Þ¼Òµå
+    /// <see cref="IEnumerable{T}"/> 형으로서나 사용되는 머신러닝의 지향성을 보여주지 않고 사용법의 편리성에 주력하는 확장메소드
     /// </summary>
     [DebuggerStepThrough]
     public static class EnumerableExtensions
     {
         /// <summary>
-        /// IEnumerable{T}ÀÇ ¸ðµç ÇÏÀ§Ç×¸ñ¿¡ ´ëÇØ Æ¯Á¤ ¸Þ¼Òµå¸¦ ½ÇÇàÇÕ´Ï´Ù.
+        /// IEnumerable{T}의 모든 하위항목에 대해 특정 메소드를 실행합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">ForEach·Î ¼öÇàÇÏ´Â ÇÏÀ§Ç×¸ñ</param>
-        /// <param name="act">¼öÇàÇÒ ¸Þ¼Òµå</param>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="items">ForEach로 수행하는 하위항목</param>
+        /// <param name="act">수행할 메소드</param>
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> act) {
             // Runs eagerly and in source order; a null items throws here, unlike IndexOf, which
             // returns -1 for null.
@@ -28,11 +28,11 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerable{T}ÀÇ ¸ðµç ÇÏÀ§Ç×¸ñ¿¡ ´ëÇØ Æ¯Á¤ ¸Þ¼Òµå¸¦ ½ÇÇàÇÕ´Ï´Ù. index¿Í ÇÔ²² ¼öÇà°¡´ÉÇÕ´Ï´Ù.
+        /// IEnumerable{T}의 모든 하위항목에 대해 특정 메소드를 실행합니다. index와 함께 수행가능합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">ForEach·Î ¼öÇàÇÏ´Â ÇÏÀ§Ç×¸ñ</param>
-        /// <param name="act">¼öÇàÇÒ ¸Þ¼Òµå</param>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="items">ForEach로 수행하는 하위항목</param>
+        /// <param name="act">수행할 메소드</param>
         public static void ForEach<T>(this IEnumerable<T> items, Action<T, int> act) {
             // The index counts every enumerated item from zero, so for "a", "b" the action sees
             // ("a", 0) then ("b", 1).
@@ -44,12 +44,12 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerable{T}ÀÇ ÇÏÀ§ Ç×¸ñÁß ¼öÇà ¸Þ¼Òµå Á¶°ÇÀ» ¸¸Á·ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index¸¦ ¼öÇàÇÕ´Ï´Ù.
-        /// Á¤ÇØÁø ¸Þ¼Òµå¸¦ ¸¸Á·ÇÏÁö ¸øÇÏ´Â °æ¿ì -1À» ¹ÝÈ¯ÇÕ´Ï´Ù.
+        /// IEnumerable{T}의 하위 항목중 수행 메소드 조건을 만족하는 하위 항목의 Index를 수행합니다.
+        /// 정해진 메소드를 만족하지 못하는 경우 -1을 반환합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">IndexOf·Î ¼öÇàÇÏ´Â ÇÏÀ§Ç×¸ñ</param>
-        /// <returns>Á¦°øÇÑ predicate°¡ Ãß°¡ÇÑ ÀÏÄ¡ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index / ¾øÀ»½Ã -1</returns>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="items">IndexOf로 수행하는 하위항목</param>
+        /// <returns>제공한 predicate가 추가한 일치하는 하위 항목의 Index / 없을시 -1</returns>
         public static int IndexOf(this System.Collections.IEnumerable items, Object value) {
             // A null sequence gives -1, the same as no match, so callers can't tell the two apart.
             if (items == null) return -1;
@@ -64,12 +64,12 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerable{T}ÀÇ ÇÏÀ§ Ç×¸ñÁß ¼öÇà ¸Þ¼Òµå Á¶°ÇÀ» ¸¸Á·ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index¸¦ ¼öÇàÇÕ´Ï´Ù.
-        /// Á¤ÇØÁø ¸Þ¼Òµå¸¦ ¸¸Á·ÇÏÁö ¸øÇÏ´Â °æ¿ì -1À» ¹ÝÈ¯ÇÕ´Ï´Ù.
+        /// IEnumerable{T}의 하위 항목중 수행 메소드 조건을 만족하는 하위 항목의 Index를 수행합니다.
+        /// 정해진 메소드를 만족하지 못하는 경우 -1을 반환합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">IndexOf·Î ¼öÇàÇÏ´Â ÇÏÀ§Ç×¸ñ</param>
-        /// <returns>Á¦°øÇÑ predicate°¡ Ãß°¡ÇÑ ÀÏÄ¡ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index / ¾øÀ»½Ã -1</returns>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="items">IndexOf로 수행하는 하위항목</param>
+        /// <returns>제공한 predicate가 추가한 일치하는 하위 항목의 Index / 없을시 -1</returns>
         public static int IndexOf<T>(this IEnumerable<T> items, T value) {
             // Delegates to the predicate overload, so equality is Object.Equals and not any
             // IEquatable or custom comparer.
@@ -77,13 +77,13 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerable{T}ÀÇ ÇÏÀ§ Ç×¸ñÁß ¼öÇà ¸Þ¼Òµå Á¶°ÇÀ» ¸¸Á·ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index¸¦ ¼öÇàÇÕ´Ï´Ù.
-        /// Á¤ÇØÁø ¸Þ¼Òµå¸¦ ¸¸Á·ÇÏÁö ¸øÇÏ´Â °æ¿ì -1À» ¹ÝÈ¯ÇÕ´Ï´Ù.
+        /// IEnumerable{T}의 하위 항목중 수행 메소드 조건을 만족하는 하위 항목의 Index를 수행합니다.
+        /// 정해진 메소드를 만족하지 못하는 경우 -1을 반환합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">IndexOf·Î ¼öÇàÇÏ´Â ÇÏÀ§Ç×¸ñ</param>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="items">IndexOf로 수행하는 하위항목</param>
         /// <param name="predicate">IndexOf Á¶°Ç¹®</param>
-        /// <returns>Á¦°øÇÑ predicate°¡ Ãß°¡ÇÑ ÀÏÄ¡ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index / ¾øÀ»½Ã -1</returns>
+        /// <returns>제공한 predicate가 추가한 일치하는 하위 항목의 Index / 없을시 -1</returns>
         public static int IndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate) {
             if(items == null) return -1;
             int index = 0;
@@ -97,13 +97,13 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerable{T}ÀÇ ÇÏÀ§ Ç×¸ñÁß ¼öÇà ¸Þ¼Òµå Á¶°ÇÀ» ¸¸Á·ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ ¸¶Áö¸· Index¸¦ ¸®ÅÏÇÕ´Ï´Ù.
-        /// Á¶°Ç¿¡ ¸ÂÀ¸´Â Ç×¸ñÀÌ ¾ø´Â °æ¿ì -1À» ¹ÝÈ¯ÇÕ´Ï´Ù.
+        /// IEnumerable{T}의 하위 항목중 수행 메소드 조건을 만족하는 하위 항목의 마지막 Index를 리턴합니다.
+        /// 조건에 맞으는 항목이 없는 경우 -1을 반환합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">LastIndexOf·Î ¼öÇàÇÏ´Â ÇÏÀ§Ç×¸ñ</param>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="items">LastIndexOf로 수행하는 하위항목</param>
         /// <param name="predicate">LastIndexOf Á¶°Ç¹®</param>
-        /// <returns>Á¦°øÇÑ predicate°¡ Ãß°¡ÇÑ ÀÏÄ¡ÇÏ´Â ÇÏÀ§ Ç×¸ñÀÇ Index / ¾øÀ»½Ã -1</returns>
+        /// <returns>제공한 predicate가 추가한 일치하는 하위 항목의 Index / 없을시 -1</returns>
         public static int LastIndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate) {
             if(items == null) return -1;
             // Stays -1 unless some item matches; every item is enumerated because a later match
@@ -120,13 +120,13 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerable{T}ÀÇ ÇÏÀ§Ç×¸ñ¿¡ ´ëÇØ ºÐÇÒÀÚ·Î string.Concat¸¦ ¼öÇàÇÕ´Ï´Ù.
-        /// ±âº»Àû¿Í ´Þ¸® ºÐÇÒÀÚ¸¦ Á¾·á ¹®ÀÚ·Î ºÙÀÌÁö ¾ÊÀÌ¸ç, ´ÜÁö µ¿ÀÏÇÑ ºÐÇÒÀÚ·Î ºÐ¸®ÇÕ´Ï´Ù
+        /// IEnumerable{T}의 하위항목에 대해 분할자로 string.Concat를 수행합니다.
+        /// 기본적와 달리 분할자를 종료 문자로 붙이지 않이며, 단지 동일한 분할자로 분리합니다
         /// </summary>
         /// <example>new List{string}{"ABC"; "DEF"}.ToString(", ") // == "ABC, DEF" (ABC, DEF, ´Â ¾Æ´Ô)</example>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">ºÐÇÒÀÚ¸¦ Ç¥½ÃÇÒ ÇÏÀ§Ç×¸ñ</param>
-        /// <param name="separator">ºÐÇÒÀÚ</param>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="items">분할자를 표시할 하위항목</param>
+        /// <param name="separator">분할자</param>
         public static string JoinToString<T>(this IEnumerable<T> items, string separator = "") {
             // The separator only goes between items, so { "ABC", "DEF" } with ", " gives "ABC,
             // DEF", and an empty sequence gives an empty string.
@@ -134,7 +134,7 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// ¸Ó½Å·¯´×ÀÇ zip »óÀ§ ¹öÀüÀ¸·Î, enumerable¿¡ ´ëÇÑ keyº°·Î ±×·ìÇÑ dictionary¸¦ »ý¼º.
+        /// 머신러닝의 zip 상위 버전으로, enumerable에 대한 key별로 그룹한 dictionary를 생성.
         /// </summary>
         /// <param name="enumerable">Dictionary·Î ±×·ìÈ­ÇÒ enumerable ¿ÀºêÁ§Æ®</param>
         /// <param name="keySelector">key selector</param>
@@ -162,11 +162,11 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// ¹Ýº¹¹®°ú Hash¸¦ »ç¿ëÇÏ¿© IEnumerable{T} ÀÇ ¸ðµç Ç×¸ñÀ» Áß°³ÇÏ´Â Çü½Ä·Î HashSetÀ» »ý¼º
+        /// 반복문과 Hash를 사용하여 IEnumerable{T} 의 모든 항목을 중개하는 형식로 HashSet을 생성
         /// </summary>
         /// <typeparam name="T">HashSet »ý¼º ¼Ò½ºÀÇ Ç×¸ñ Å¸ÀÔ</typeparam>
-        /// <param name="items">HashSet »ý¼º¿¡ »ç¿ëÇÒ Ç×¸ñµé</param>
-        /// <param name="comparer">¾çÂÊ ÀÎÀÚ°¡ µ¿ÀÏÇÑÁö ÆÇ´ÜÇÏ´Â µ¿µîÇü ºñ±³±â¸¦ Á¤ÀÇÇÏ´Â ·Î¾ÛÀÚ</param>
+        /// <param name="items">HashSet 생성에 사용할 항목들</param>
+        /// <param name="comparer">양쪽 인자가 동일한지 판단하는 동등형 비교기를 정의하는 로앱자</param>
         public static HashSet<T> ToHashSet<T>(this IEnumerable<T> items, IEqualityComparer<T> comparer = null) {
             // A null comparer falls back to the default equality comparer, and duplicates in items
             // are dropped.
@@ -174,10 +174,10 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// Null °ªÀ» ÇÏÀ§ Ç×¸ñ¿¡¼­ Á¦°ÅÇÕ´Ï´Ù.
+        /// Null 값을 하위 항목에서 제거합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="enumerable">Null ÇÏÀ§ Ç×¸ñÀ» Á¦°Å ÇÒ ÇÏÀ§ Ç×¸ñÀÇ ¸ñ·Ï</param>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="enumerable">Null 하위 항목을 제거 할 하위 항목의 목록</param>
         public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> enumerable) {
             foreach(var item in enumerable) {
                 if(item != null) {
@@ -187,10 +187,10 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// Null °ªÀ» ÇÏÀ§ Ç×¸ñ¿¡¼­ Á¦°ÅÇÕ´Ï´Ù.
+        /// Null 값을 하위 항목에서 제거합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="enumerable">Null ÇÏÀ§ Ç×¸ñÀ» Á¦°Å ÇÒ ÇÏÀ§ Ç×¸ñÀÇ ¸ñ·Ï</param>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="enumerable">Null 하위 항목을 제거 할 하위 항목의 목록</param>
         public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T?> enumerable) where T : struct {
             foreach(var item in enumerable) {
                 if(item != null) {
@@ -200,13 +200,13 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// List{T}ÀÇ GetRange(index, count)À» ReadOnlylist/BigList µî ÀÎÅÍÆäÀÌ½º »óÅÂ¿¡ ÀÖ´Â °ÍµµÀÌ ÆíÁßÀû°ú ¼Óµµ¸¦ °ßÁö ÇÏ±â À§ÇÏ¿© ±¸ÇöÇÕ´Ï´Ù. 
+        /// List{T}의 GetRange(index, count)을 ReadOnlylist/BigList 등 인터페이스 상태에 있는 것도이 편중적과 속도를 견지 하기 위하여 구현합니다. 
         /// </summary>
-        /// <typeparam name="T">ÃßÃâÇÒ IList Ç×¸ñ Å¸ÀÔ</typeparam>
-        /// <param name="list">ÀÎÅÍÆäÀÌ½º ¸ñ·Ï</param>
-        /// <param name="index">ÃßÃâÇÏ°íÀÚ ÇÏ´Â °ÍÀÌ ½ÃÀÛµÇ´Â Index</param>
-        /// <param name="count">ÃßÃâÇÏ°íÀÚ ÇÏ´Â IndexÀÇ °¹¼ö</param>
-        /// <returns>ÃßÃâµÈ Ç×¸ñµéÀ» Ç¥ÇöÇÏ´Â ¹è¿­</returns>
+        /// <typeparam name="T">추출할 IList 항목 타입</typeparam>
+        /// <param name="list">인터페이스 목록</param>
+        /// <param name="index">추출하고자 하는 것이 시작되는 Index</param>
+        /// <param name="count">추출하고자 하는 Index의 갯수</param>
+        /// <returns>추출된 항목들을 표현하는 배열</returns>
         public static T[] GetArray<T>(this IList<T> list, int index, int count) {
             // Only the upper bound is checked here, e.g. index 3, count 4 on a list of 6 throws;
             // negative arguments are left to the copy calls below.
@@ -231,13 +231,13 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// List{T}ÀÇ GetRange(index, count)¸¦ LinkedList°¡ °¡Áö°í ÀÖÁö ¾ÊÀ¸¹Ç·Î µ¿ÀÏÇÑ ÇÔ¼ö¸¦ Á¦°øÇÕ´Ï´Ù.
+        /// List{T}의 GetRange(index, count)를 LinkedList가 가지고 있지 않으므로 동일한 함수를 제공합니다.
         /// </summary>
-        /// <typeparam name="T">ÃßÃâÇÏ°íÀÚ ÇÏ´Â LinkedList{T} ¿¹¼ÒÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="linkedList">ÃßÃâ ´ë»óÀÇ LinkedList{T}</param>
-        /// <param name="index">ÃßÃâÇÏ°íÀÚ ÇÏ´Â °ÍÀÌ ½ÃÀÛµÇ´Â Index</param>
-        /// <param name="count">ÃßÃâÇÏ°íÀÚ ÇÏ´Â IndexÀÇ °¹¼ö</param>
-        /// <returns>ÃßÃâµÈ Ç×¸ñµéÀ» Ç¥ÇöÇÏ´Â ¹è¿­</returns>
+        /// <typeparam name="T">추출하고자 하는 LinkedList{T} 예소의 타입</typeparam>
+        /// <param name="linkedList">추출 대상의 LinkedList{T}</param>
+        /// <param name="index">추출하고자 하는 것이 시작되는 Index</param>
+        /// <param name="count">추출하고자 하는 Index의 갯수</param>
+        /// <returns>추출된 항목들을 표현하는 배열</returns>
         public static T[] GetArray<T>(this LinkedList<T> linkedList, int index, int count) {
             // lastIndex is exclusive: index 2, count 3 copies positions 2, 3 and 4.
             int lastIndex = index + count;
@@ -323,11 +323,11 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// Count ÇÁ·ÎÆÛÆ¼¸¦ ½ÇÇàÇÏ´Â °üÁ¡¿¡¼­ ArrayÇüÅÂÀÇ RelayedEnumerable ¿¡ ´ëÇØ ´õ ·Îµå°¡ ÈÄÇÏ´Ù° ÆÇ´Ü
+        /// Count 프로퍼티를 실행하는 관점에서 Array형태의 RelayedEnumerable 에 대해 더 로드가 후하다 판단
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="items">Count ÇÁ·ÎÆÛÆ¼¸¦ ½ÇÇàÇÒ ´ë»ó</param>
-        /// <returns>Collection<T> ¸¦ ±¸ÇöÇÏ´Â ¿¬¼Ó °ªÀÏ¶§ Count==0 ÀÎÀÚ False, ±× ¿Ü¿¡´Â True</returns>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="items">Count 프로퍼티를 실행할 대상</param>
+        /// <returns>Collection<T> 를 구현하는 연속 값일때 Count==0 인자 False, 그 외에는 True</returns>
         public static bool IsEmpty<T>(this IEnumerable<T> items) {
             // Non-generic ICollection gives the count without enumerating; other sequences only
             // have their first element pulled by Any.
@@ -339,11 +339,11 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IListÀÇ null»óÅÂ ¡¯¶Ç´Â IListÀÇ ÇÏÀ§Ç×¸ñÀÌ Á¸ÀçÇÏÁö ¾ÊÀ½À» Ã¼Å©ÇÕ´Ï´Ù.
+        /// IList의 null상태 ’또는 IList의 하위항목이 존재하지 않음을 체크합니다.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
         /// <param name="items">Å¸°Ù IList</param>
-        /// <returns>IListÀÇ null»óÅÂ ¡¯¶Ç´Â IListÀÇ ÇÏÀ§Ç×¸ñÀÌ Á¸ÀçÇÏÁö ¾ÊÀ½</returns>
+        /// <returns>IList의 null상태 ’또는 IList의 하위항목이 존재하지 않음</returns>
         public static bool IsNullOrEmpty<T>([System.Diagnostics.CodeAnalysis.NotNullWhen(false)] this IEnumerable<T> items) {
             return items == null || !items.Any();
         }
@@ -358,12 +358,12 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// ¾ç±â¸¦ »ç¿ëÇÏ¿© ÇÏÀ§ Ç×¸ñµéÀÌ ¼­·Î°£ÀÎÁö ºñ±³ÇÕ´Ï´Ù. (¼øÂ÷ÀûÀÎ µ¿Ä¡¼º Áß½ÃÇÔ)°°Àº °¹¼ö·Î ÀÖ´ÂÁö Ã¼Å©ÇÏ´Â ´É·ÂÀÌ Æ÷ÇÔµÇ¾î ÀÖÀ¸¹Ç·Î, »ç¿ë½Ã À¯ÀÇ° ¿äÇÏ¸ç, ´õ °£´ÜÇÑ µ¿Ä¡¼º¸¸ Ã¼Å©½Ã¿¡´Â SequenceEqual¸¦ ÀÌ¿ëÇÏ½Ê½Ã¿À.
+        /// 양기를 사용하여 하위 항목들이 서로간인지 비교합니다. (순차적인 동치성 중시함)같은 갯수로 있는지 체크하는 능력이 포함되어 있으므로, 사용시 유의 요하며, 더 간단한 동치성만 체크시에는 SequenceEqual를 이용하십시오.
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="x">ºñ±³ÇÒ ÇÏÀ§Ç×¸ñ¹¯À½ A</param>
-        /// <param name="y">ºñ±³ÇÒ ÇÏÀ§Ç×¸ñ¹¯À½ B</param>
-        /// <returns>¼ø°£ ±¸¼º¿ä¼Ò ¹«½ÃÇÏ°í µ¿ÀÏ¼º ÆÇ´ÜÇÏ¿© true¹Ý¼Ûµ¿ÀÏÇÒ ÇÏÀ§ Ç×¸ñÀÎ°¡ ÆÇ´Ü, ±×·¸Áö ¾ÊÀ¸¸é
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="x">비교할 하위항목묻음 A</param>
+        /// <param name="y">비교할 하위항목묻음 B</param>
+        /// <returns>순간 구성요소 무시하고 동일성 판단하여 true반송동일할 하위 항목인가 판단, 그렇지 않으면
         /// false¸¦ ¹ÝÈ¯</returns>
         public static bool AreEquivalent<T>(this IEnumerable<T> x, IEnumerable<T> y) {
             return AreEquivalent(x, y, EqualityComparer<T>.Default);
@@ -409,23 +409,23 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// ÀÎ¼ö¿ø¼Ò 1°³¸¦ Á¦¿ÜÇÑ ¸ðµç ¿ø¼Ò¸¦ Æ÷ÇÔÇÏ´Â »õ·Î¿î IEnumerable ÇüÁ¤Ä¡¸¦ ¹ÝÈ¯Çö
+        /// 인수원소 1개를 제외한 모든 원소를 포함하는 새로운 IEnumerable 형정치를 반환현
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="source">Except ¿¬»êÇÏ·Á´Â ÇÏÀ§Ç×¸ñ ¸ñ·Ï</param>
-        /// <param name="item">Except ¿¬»êÀÌ ´ë»óÀÌ µÇ´Â ÇÏÀ§Ç×¸ñ</param>
-        /// <returns>except ¿¬»êÀÌ ÀûÀüµÈ »õ·Î¿î IEnumerable ÇüÁ¤Ä¡</returns>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="source">Except 연산하려는 하위항목 목록</param>
+        /// <param name="item">Except 연산이 대상이 되는 하위항목</param>
+        /// <returns>except 연산이 적전된 새로운 IEnumerable 형정치</returns>
         public static IEnumerable<T> Except<T>(this IEnumerable<T> source, T item) {
             // Unlike Enumerable.Except, repeated items stay, so { 1, 1, 2 }.Except(2) gives { 1, 1 }.
             return source.Where(x => !EqualityComparer<T>.Default.Equals(x, item));
         }
 
         /// <summary>
-        /// NullÀÎ °ªµéÀ» Á¦¿ÜÇÑ »õ·Î¿î IEnumerable ÇüÁ¤Ä¡¸¦ ¹ÝÈ¯Çö
+        /// Null인 값들을 제외한 새로운 IEnumerable 형정치를 반환현
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§ Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="source">Except ¿¬»êÇÏ·Á´Â ÇÏÀ§Ç×¸ñ ¸ñ·Ï</param>
-        /// <returns>Null °ªÀÌ »èÁ¦µÈ new IEnumerable ÇüÁ¤Ä¡</returns>
+        /// <typeparam name="T">하위 항목의 타입</typeparam>
+        /// <param name="source">Except 연산하려는 하위항목 목록</param>
+        /// <returns>Null 값이 삭제된 new IEnumerable 형정치</returns>
         public static IEnumerable<T> ExceptNull<T>(this IEnumerable<T> source) {
             return source.WhereNotNull();
         }
@@ -445,11 +445,11 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// ³¡¿¡ ½ÀµéÀ» pushÇÏ¿© »õ·Î¿î ¿ø¼ÒºÎÅÍ ¿¬°áµÇ´Â ½ÇÇàÇü IEnumerable Ë÷Òý¿Í ÇÔ²² ±³Ã¼µÇ´Â synetax¿¡ ÀÇÇÑ »õ ÇüÁ¤Ä¡. À§ Ç×¸ñ ¿¹½Ã°¡ ÀÌ .C Access.Except ¸¦ ÀÌ¿ëÇÔ(swiftÀÇ Concat¸¸)
+        /// 끝에 습들을 push하여 새로운 원소부터 연결되는 실행형 IEnumerable 乞多와 함께 교체되는 synetax에 의한 새 형정치. 위 항목 예시가 이 .C Access.Except 를 이용함(swift의 Concat만)
         /// </summary>
-        /// <typeparam name="T">¿¬»êÇÏ´Â Enumerable ¸ñ·ÏÀÇ Ç×¸ñ Å¸ÀÔ</typeparam>
-        /// <param name="source">¿¬»êÇÏ´Â Enumerable ¸ñ·Ï</param>
-        /// <param name="newItem">ÇÔ²² ¿¬°áµÉ ½ÃÄö½º</param>
+        /// <typeparam name="T">연산하는 Enumerable 목록의 항목 타입</typeparam>
+        /// <param name="source">연산하는 Enumerable 목록</param>
+        /// <param name="newItem">함께 연결될 시퀀스</param>
         public static IEnumerable<T> Append<T>(this IEnumerable<T> source, T newItem) {
             foreach(var item in source) {
                 yield return item;
@@ -457,12 +457,12 @@ namespace Core.Framework.Extension.Extensions
             yield return newItem;
         }
         /// <summary>
-        /// »õ·Î¿î ¿ø¼Ò IEnumerable ¸ñ·ÏÀ» ³¡¿¡ Ãß°¡ÇÏ¿´À¸³ª, ÁßÃ¸ÀÌ¶ó ´É¼ºÀÌ À£¾÷´ÏÇÔÀ» ÀÎÁöÇÏ¼¼¿ä
+        /// 새로운 원소 IEnumerable 목록을 끝에 추가하였으나, 중첩이라 능성이 웰업니함을 인지하세요
         /// </summary>
-        /// <typeparam name="T">Ãß°¡ ¶Ç´Â ÁßÃ¸ ¿©ºÎ¸¦ °Ë»çÇÒ »õ ¿ø¼ÒÀÇ Å¸ÀÔ</typeparam>
+        /// <typeparam name="T">추가 또는 중첩 여부를 검사할 새 원소의 타입</typeparam>
         /// <param name="source">±âÁ¸ ¿ø¼Ò ¸ñ·Ï</param>
         /// <param name="condition">Ãß°¡ ¿©ºÎ ÆÇ´ÜÁ¶°Ç</param>
-        /// <param name="newItem">Ãß°¡ ¶Ç´Â ÁßÃ¸ ¿©ºÎ¸¦ °Ë»çÇÒ »õ ¿ø¼Ò</param>
+        /// <param name="newItem">추가 또는 중첩 여부를 검사할 새 원소</param>
         public static IEnumerable<T> AppendIf<T>(this IEnumerable<T> source, bool condition, T newItem) {
             if(condition) {
                 return source.Append(newItem);
@@ -471,11 +471,11 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// IEnumerableÀÇ ±æÀÌ¸¦ ¼öÇàÇÕ´Ï´Ù.
-        /// ICollection ÀÌ ±¸ÇöµÇ¾î ÀÖÀ»°æ¿ì Count ¼Ó¼ºÀ» È£ÃâÇÏ¸ç, ÀÌ·¯ÇÑ °æ¿ì Cast Execution °í·Á
+        /// IEnumerable의 길이를 수행합니다.
+        /// ICollection 이 구현되어 있을경우 Count 속성을 호출하며, 이러한 경우 Cast Execution 고려
         /// </summary>
-        /// <param name="source">±æÀÌ¸¦ ¼ÂÀÕÇÏ·Á´Â ÇÏÀ§Ç×¸ñ ¸ñ·Ï</param>
-        /// <returns>ÇÏÀ§Ç×¸ñÀÇ ¼ö</returns>
+        /// <param name="source">길이를 셋잇하려는 하위항목 목록</param>
+        /// <returns>하위항목의 수</returns>
         public static int Count(this System.Collections.IEnumerable source) {
             if(source is System.Collections.ICollection collection) {
                 return collection.Count;
@@ -485,45 +485,45 @@ namespace Core.Framework.Extension.Extensions
         }
 
         /// <summary>
-        /// ´ë»ó Á¾¼ÓÀÚ IEnumerable{TDepent} °¡ ÀÎ¼ö·Î Á¸ÀçÇÏ´Â Ç×¸ñÀÎ°¡
+        /// 대상 종속자 IEnumerable{TDepent} 가 인수로 존재하는 항목인가
         /// </summary>
-        /// <typeparam name="T">IEnumerable{T} Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="item">Á¡°ËÇÒ ÀÎ¼ö Ç×¸ñ</param>
+        /// <typeparam name="T">IEnumerable{T} 항목의 타입</typeparam>
+        /// <param name="item">점검할 인수 항목</param>
         /// <param name="items">°Ë»çµÉ IEnumerable{T} ÀÎ½ºÅÏ½º</param>
-        /// <returns>True => ´ë»ó ÀÎ¼ö°¡ mannyEnum ¸®½ºÆ®¿¡ ÀÖÀ½.</returns>
+        /// <returns>True => 대상 인수가 mannyEnum 리스트에 있음.</returns>
         public static bool In<T>(this T item, IEnumerable<T> items) {
             return items.Contains(item);
         }
 
         /// <summary>
-        /// ´ë»ó Á¾¼ÓÀÚ IEnumerable{TDepent} °¡ ÀÎ¼ö·Î Á¸ÀçÇÏ´Â Ç×¸ñÀÎ°¡
+        /// 대상 종속자 IEnumerable{TDepent} 가 인수로 존재하는 항목인가
         /// </summary>
-        /// <typeparam name="T">IEnumerable{T} Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="item">Á¡°ËÇÒ ÀÎ¼ö Ç×¸ñ</param>
+        /// <typeparam name="T">IEnumerable{T} 항목의 타입</typeparam>
+        /// <param name="item">점검할 인수 항목</param>
         /// <param name="items">°Ë»çµÉ IEnumerable{T} ÀÎ½ºÅÏ½º</param>
-        /// <returns>True => ´ë»ó ÀÎ¼ö°¡ mannyEnum ¸®½ºÆ®¿¡ ÀÖÀ½.</returns>
+        /// <returns>True => 대상 인수가 mannyEnum 리스트에 있음.</returns>
         public static bool In<T>(this T item, params T[] items) {
             return items.Contains(item);
         }
 
         /// <summary>
-        /// ´ë»ó Á¾¼ÓÀÚ IEnumerable{TDepent} °¡ ÀÎ¼ö·Î Á¸ÀçÇÏ´Â Ç×¸ñÀÎ°¡
+        /// 대상 종속자 IEnumerable{TDepent} 가 인수로 존재하는 항목인가
         /// </summary>
-        /// <typeparam name="T">IEnumerable{T} Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="item">Á¡°ËÇÒ ÀÎ¼ö Ç×¸ñ</param>
+        /// <typeparam name="T">IEnumerable{T} 항목의 타입</typeparam>
+        /// <param name="item">점검할 인수 항목</param>
         /// <param name="items">°Ë»çµÉ IEnumerable{T} ÀÎ½ºÅÏ½º</param>
-        /// <returns>True´Â ´ë»ó ÀÎ¼ö°¡ itemsÀÌ °¡ÁøÇ×¸ñ¿¡ ÀÖÀ½ False°¡ µé¾îÀÖÀ»°æ¿ì</returns>
+        /// <returns>True는 대상 인수가 items이 가진항목에 있음 False가 들어있을경우</returns>
         public static bool NotIn<T>(this T item, params T[] items) {
             return !items.Contains(item);
         }
 
         /// <summary>
-        /// ºÒÇÊ¿äÇÑ ÀçColletionÈ­ ÁøÇà½Ã º¹Àâµµ °¡ÁßÄ¡¸¦ °¨¼Ò½ÃÅ°±â À§ÇÏ¿©, enumerable.ToList{T}ÀÇ º¸´Ù °¡º­¿î ÇüÁ¤Ä¡ µüÇÁ¿ë. ±âÁ¸ÀÇ ICollection{T}, IList{T}, System.Array µî¿¡ ReadOnlyConllection ±â´É¿¡ »õ·Î¿î Ç×¸ñ Ãß°¡ ºÒ°¡·Î °¡Á³°í ÀÖÀ»°æ¿ì. »õ·Î¿î ReadOnlyCollectionWrapper{T}·Î Ã¼ÀÎ ÈÄ¿¡ ¹ÝÈ¯ÇÔ
+        /// 불필요한 재Colletion화 진행시 복잡도 가중치를 감소시키기 위하여, enumerable.ToList{T}의 보다 가벼운 형정치 딱프용. 기존의 ICollection{T}, IList{T}, System.Array 등에 ReadOnlyConllection 기능에 새로운 항목 추가 불가로 가졌고 있을경우. 새로운 ReadOnlyCollectionWrapper{T}로 체인 후에 반환함
         /// </summary>
-        /// <typeparam name="T">ÇÏÀ§Ç×¸ñÀÇ Å¸ÀÔ</typeparam>
-        /// <param name="enumerable">ToReadOnlyCollectionÁøÇàÇÒ ÄÝ·º¼Ç</param>
+        /// <typeparam name="T">하위항목의 타입</typeparam>
+        /// <param name="enumerable">ToReadOnlyCollection진행할 콜렉션</param>
         public static IReadOnlyCollection<T> AsReadOnlyCollection<T>(this IEnumerable<T> enumerable) {
-            // ÀÌ¹Ì ICollection{T} ³ª IList{T} Èá¼ÖÄÃ·º¼Ç °´Ã¼°¡ µé¾î ¿ÔÀ»°æ¿ì(ICollection{T}, IList{T}) 
+            // 이미 ICollection{T} 나 IList{T} 휼솔컬렉션 객체가 들어 왔을경우(ICollection{T}, IList{T}) 
             if(enumerable is IReadOnlyCollection<T> readOnlyCollection) {
                 // Read-only collections are returned as they are, not copied, so later changes to
                 // them stay visible.
@@ -534,7 +534,7 @@ namespace Core.Framework.Extension.Extensions
                 // it.
                 return new Collections.ReadOnlyCollectionWrapper<T>(iCollection);
             }
-            // ÀÌ¹Ì ReadOnlyCollection{T} ÇüÅÂ°¡ ÀÖÀ½ÀÇ ¿©ºÎ¿Í »ó°ü¾øÀÌ IEnumerable{T} ÀÎÅÍÆäÀÌ½ºÀÎ°æ¿ì, µÚ¿¡ ½ÃÅ°Áö ¸»°Í. »õ·Î¿î ICollection{T}À» ¸¸µê,
+            // 이미 ReadOnlyCollection{T} 형태가 있음의 여부와 상관없이 IEnumerable{T} 인터페이스인경우, 뒤에 시키지 말것. 새로운 ICollection{T}을 만듦,
             return new Collections.ReadOnlyCollectionWrapper<T>(enumerable.ToArray());
         }
 
