@@ -45,13 +45,13 @@ namespace miriNex.Setup.Diagnostic
 
 		private string GenerateFilePath()
 		{
-			var productNameHASH = _manifest.ImmutableSimplifiedNameHash;
+			var productNameHash = _manifest.ImmutableSimplifiedNameHash;
 			var fileName = $"setup-{DateTime.UtcNow:yyyy.MM.dd HH.mm.ss.fff} log.txt";
 			var applicationDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
 			var testPart = string.Empty;
 
-			var directory = Path.Combine(applicationDataPath, "Teldalio", "Logs", productNameHASH + testPart);
+			var directory = Path.Combine(applicationDataPath, "Teldalio", "Logs", productNameHash + testPart);
 			Directory.CreateDirectory(directory);
 			return Path.Combine(directory, fileName);
 		}

@@ -62,8 +62,8 @@ namespace miriNex.Setup.Diagnostic
 
 				try
 				{
-					while (_buffer.TryDequeue(out var dequeue))
-						failure = OnPush(dequeue) ?? failure;
+					while (_buffer.TryDequeue(out var message))
+						failure = OnPush(message) ?? failure;
 				}
 				finally
 				{

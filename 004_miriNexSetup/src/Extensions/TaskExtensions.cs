@@ -54,10 +54,10 @@ namespace miriNex.Setup.Extensions
 
 		private static void ThrowAnyFailure(Task[] completedTasks)
 		{
-			var array = completedTasks.Where(completedTask => completedTask.Exception != null).SelectMany(completedTask => completedTask.Exception.InnerExceptions).ToArray();
-			if (array.Length != 0)
+			var exceptions = completedTasks.Where(completedTask => completedTask.Exception != null).SelectMany(completedTask => completedTask.Exception.InnerExceptions).ToArray();
+			if (exceptions.Length != 0)
 			{
-				throw new AggregateException(array);
+				throw new AggregateException(exceptions);
 			}
 		}
 

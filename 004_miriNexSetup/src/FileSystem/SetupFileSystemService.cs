@@ -225,7 +225,7 @@ namespace miriNex.Setup.FileSystem
             return Directory.EnumerateDirectories(folderPath, searchPattern, searchOption);
         }
 
-        private static void UpdateTempPathParameters(ref string path, ref int i, string suffix)
+        private static void UpdateTempPathParameters(ref string path, ref int attemptCounter, string suffix)
         {
             var name = new DirectoryInfo(path).Name;
             var regex = new Regex($@"\b(.*)-{suffix}-(\d+)\b");
@@ -250,7 +250,7 @@ namespace miriNex.Setup.FileSystem
                 var postfix = Convert.ToInt32(lastMatch.Groups[2].Value);
                 var directoryName = Path.GetDirectoryName(path) ?? throw new NullReferenceException();
 
-                i = checked(postfix + 1);
+                attemptCounter = checked(postfix + 1);
                 path = Path.Combine(directoryName, pathToCreate);
             }
             catch (Exception)

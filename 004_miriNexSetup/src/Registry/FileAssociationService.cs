@@ -64,16 +64,16 @@ namespace miriNex.Setup.Registry
 
             try
             {
-                var progIdResolver = _provider.ResolveProgId(progId);
+                var progIdSection = _provider.ResolveProgId(progId);
 
                 var fileAssociation = _provider.ResolveFileAssociation(extension);
-                fileAssociation.RemoveOpenWith(progIdResolver);
+                fileAssociation.RemoveOpenWith(progIdSection);
 
                 fileAssociation.Write();
 
                 // The extension stops referring to the ProgId before the ProgId key is deleted.
                 // Its default value is not changed, so it may still name the removed ProgId.
-                progIdResolver.Remove();
+                progIdSection.Remove();
 
                 return true;
             }
