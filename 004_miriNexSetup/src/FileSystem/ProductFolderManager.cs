@@ -53,8 +53,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var versionFolderPath = GetVersionFolderPath(version);
-            var exists = _fileSystemService.ExistsFolder(versionFolderPath);
-            return exists;
+            return _fileSystemService.ExistsFolder(versionFolderPath);
         }
 
         public Version GetDefaultDesktopLauncherVersion()
@@ -64,8 +63,7 @@ namespace miriNex.Setup.FileSystem
                 return null;
             }
 
-            var version = _fileSystemService.GetFileVersion(DefaultDesktopLauncherPath);
-            return version;
+            return _fileSystemService.GetFileVersion(DefaultDesktopLauncherPath);
         }
 
         public Version[] GetExistingVersions()
@@ -142,7 +140,6 @@ namespace miriNex.Setup.FileSystem
                    .EnumerateDirectories(_productFolderPath, "_apptemp_*", SearchOption.TopDirectoryOnly)
                    .Select(p => ParseVersionFromFolderPath(p, "_apptemp_"))
                    .Where(v => v != null)
-                   .Select(v => v)
                    .OrderBy(v => v)
                    .ToArray();
         }
@@ -155,8 +152,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var fileName = $"miriNex_{version.ProductFormat()}.exe";
-            var path = Path.Combine(_productFolderPath, fileName);
-            return path;
+            return Path.Combine(_productFolderPath, fileName);
         }
 
         public string GetVersionCliLauncherPath(Version version)
@@ -167,8 +163,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var fileName = $"mirinex-cli_{version.ProductFormat()}.exe";
-            var path = Path.Combine(_productFolderPath, fileName);
-            return path;
+            return Path.Combine(_productFolderPath, fileName);
         }
 
         public string GetVersionFolderPath(Version version)
@@ -179,8 +174,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var folderName = $"app_{version.ProductFormat()}";
-            var path = Path.Combine(_productFolderPath, folderName);
-            return path;
+            return Path.Combine(_productFolderPath, folderName);
         }
 
         public string GetVersionTempFolderPath(Version version)
@@ -191,8 +185,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var folderName = $"_apptemp_{version.ProductFormat()}";
-            var path = Path.Combine(_productFolderPath, folderName);
-            return path;
+            return Path.Combine(_productFolderPath, folderName);
         }
 
         public void RemoveVersion(Version version, bool throwOnError)
@@ -263,8 +256,7 @@ namespace miriNex.Setup.FileSystem
                 return null;
             }
 
-            var version = _fileSystemService.GetFileVersion(DefaultCliLauncherPath);
-            return version;
+            return _fileSystemService.GetFileVersion(DefaultCliLauncherPath);
         }
 
         private static Version ParseVersionFromFolderPath(string folderPath, string prefix)

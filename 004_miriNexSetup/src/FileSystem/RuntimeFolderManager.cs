@@ -132,9 +132,7 @@ namespace miriNex.Setup.FileSystem
                 return false;
             }
 
-            var anyFileExists = Directory.EnumerateFiles(directoryPath, "*", SearchOption.AllDirectories)
-                                         .Any();
-            return anyFileExists;
+            return Directory.EnumerateFiles(directoryPath, "*", SearchOption.AllDirectories).Any();
         }
 
         #region Nested types

@@ -206,8 +206,7 @@ namespace miriNex.Setup.Metadata
             {
                 if (manifestStream is null)
                     throw new InvalidOperationException("Unable to read manifest data.");
-                var manifest = (Read(manifestStream) ?? throw new InvalidOperationException());
-                return manifest;
+                return Read(manifestStream) ?? throw new InvalidOperationException();
             }
         }
     }

@@ -79,8 +79,7 @@ namespace miriNex.Setup.Shell
             // used.
             _shellLink.GetPath(sb, MaxPathLength, out data, SLGP_FLAGS.SLGP_NONE);
 
-            var path = sb.ToString();
-            return path;
+            return sb.ToString();
         }
 
         private string GetWorkingDirectory()
@@ -89,8 +88,7 @@ namespace miriNex.Setup.Shell
 
             _shellLink.GetWorkingDirectory(sb, MaxPathLength);
 
-            var path = sb.ToString();
-            return path;
+            return sb.ToString();
         }
 
         private string GetArguments()
@@ -99,8 +97,7 @@ namespace miriNex.Setup.Shell
 
             _shellLink.GetArguments(sb, MaxArgumentsLength);
 
-            var arguments = sb.ToString();
-            return arguments;
+            return sb.ToString();
         }
     }
 }
