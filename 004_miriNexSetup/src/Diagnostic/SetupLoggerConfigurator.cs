@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Core.obdaVia.Contracts;
 using miriNex.Setup.Diagnostic.Targets;
+using miriNex.Setup.FileSystem;
 using miriNex.Setup.Metadata;
 using miriNex.Setup.Tools;
 using System.Linq;
@@ -51,7 +52,7 @@ namespace miriNex.Setup.Diagnostic
 
 			var testPart = string.Empty;
 
-			var directory = Path.Combine(applicationDataPath, "Teldalio", "Logs", productNameHash + testPart);
+			var directory = Path.Combine(applicationDataPath, SetupFileSystemConstants.CompanyFolderName, "Logs", productNameHash + testPart);
 			Directory.CreateDirectory(directory);
 			return Path.Combine(directory, fileName);
 		}

@@ -121,7 +121,7 @@ namespace miriNex.Setup.FileSystem
             // -ControlSpace/ <- product folder name
             // --app_2.1.32.350/ <- product version folder
             // ---app.7z.sha1 <- package hash file
-            return $"{relativeUri}.sha1";
+            return relativeUri + HashFileCreator.HashFileExtension;
         }
     }
 }

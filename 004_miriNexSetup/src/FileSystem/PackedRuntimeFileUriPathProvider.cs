@@ -6,7 +6,7 @@ namespace miriNex.Setup.FileSystem
 
         public static string GetUriPath(bool is64BitOperatingSystem, string netVersion)
         {
-            var packageFileName = $"dotnet-{netVersion}-{(is64BitOperatingSystem ? "x64" : "x86")}.7z";
+            var packageFileName = string.Format(SetupFileSystemConstants.PackedRuntimeFileNameFormat, netVersion, is64BitOperatingSystem ? SetupFileSystemConstants.X64 : SetupFileSystemConstants.X86);
             return $"dotnet/{netVersion}/{packageFileName}";
         }
 

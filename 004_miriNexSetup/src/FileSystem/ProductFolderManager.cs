@@ -28,8 +28,8 @@ namespace miriNex.Setup.FileSystem
             _productFolderPath = fileSystem.ProductFolderPath;
             _fileSystemService = fileSystem.Service;
 
-            DefaultDesktopLauncherPath = Path.Combine(_productFolderPath, "miriNex.exe");
-            DefaultCliLauncherPath = Path.Combine(_productFolderPath, "mirinex-cli.exe");
+            DefaultDesktopLauncherPath = Path.Combine(_productFolderPath, SetupFileSystemConstants.DesktopLauncherFile);
+            DefaultCliLauncherPath = Path.Combine(_productFolderPath, SetupFileSystemConstants.CliLauncherFile);
         }
 
         #endregion
@@ -77,8 +77,8 @@ namespace miriNex.Setup.FileSystem
 
             // Probe default product version folders
             var versionFolders = Directory
-                                 .EnumerateDirectories(_productFolderPath, "app_*", SearchOption.TopDirectoryOnly)
-                                 .Select(p => ParseVersionFromFolderPath(p, "app_"));
+                                 .EnumerateDirectories(_productFolderPath, SetupFileSystemConstants.ProductVersionFolderSearchPattern, SearchOption.TopDirectoryOnly)
+                                 .Select(p => ParseVersionFromFolderPath(p, SetupFileSystemConstants.ProductVersionFolderPrefix));
             foreach (var version in versionFolders)
             {
                 if (version != null)
@@ -89,7 +89,7 @@ namespace miriNex.Setup.FileSystem
 
             // Probe default launchers
             var desktopLaunchers = Directory
-                                   .EnumerateFiles(_productFolderPath, "miriNex_*.exe", SearchOption.TopDirectoryOnly)
+                                   .EnumerateFiles(_productFolderPath, SetupFileSystemConstants.DesktopLauncherVersionFileSearchPattern, SearchOption.TopDirectoryOnly)
                                    .Select(ParseVersionFromDesktopLauncherPath);
             foreach (var version in desktopLaunchers)
             {
@@ -100,7 +100,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var cliLaunchers = Directory
-                               .EnumerateFiles(_productFolderPath, "mirinex-cli_*.exe", SearchOption.TopDirectoryOnly)
+                               .EnumerateFiles(_productFolderPath, SetupFileSystemConstants.CliLauncherVersionFileSearchPattern, SearchOption.TopDirectoryOnly)
                                .Select(ParseVersionFromCliLauncherPath);
             foreach (var version in cliLaunchers)
             {
@@ -137,8 +137,8 @@ namespace miriNex.Setup.FileSystem
             }
 
             return Directory
-                   .EnumerateDirectories(_productFolderPath, "_apptemp_*", SearchOption.TopDirectoryOnly)
-                   .Select(p => ParseVersionFromFolderPath(p, "_apptemp_"))
+                   .EnumerateDirectories(_productFolderPath, SetupFileSystemConstants.ProductVersionTempFolderSearchPattern, SearchOption.TopDirectoryOnly)
+                   .Select(p => ParseVersionFromFolderPath(p, SetupFileSystemConstants.ProductVersionTempFolderPrefix))
                    .Where(v => v != null)
                    .OrderBy(v => v)
                    .ToArray();
@@ -151,7 +151,7 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var fileName = $"miriNex_{version.ProductFormat()}.exe";
+            var fileName = string.Format(SetupFileSystemConstants.DesktopLauncherVersionFileFormat, version.ProductFormat());
             return Path.Combine(_productFolderPath, fileName);
         }
 
@@ -162,7 +162,7 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var fileName = $"mirinex-cli_{version.ProductFormat()}.exe";
+            var fileName = string.Format(SetupFileSystemConstants.CliLauncherVersionFileFormat, version.ProductFormat());
             return Path.Combine(_productFolderPath, fileName);
         }
 
@@ -173,7 +173,7 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var folderName = $"app_{version.ProductFormat()}";
+            var folderName = string.Format(SetupFileSystemConstants.ProductVersionFolderFormat, version.ProductFormat());
             return Path.Combine(_productFolderPath, folderName);
         }
 
@@ -184,7 +184,7 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var folderName = $"_apptemp_{version.ProductFormat()}";
+            var folderName = string.Format(SetupFileSystemConstants.ProductVersionTempFolderFormat, version.ProductFormat());
             return Path.Combine(_productFolderPath, folderName);
         }
 
@@ -294,12 +294,12 @@ namespace miriNex.Setup.FileSystem
             }
 
             var fileName = Path.GetFileNameWithoutExtension(launcherPath);
-            if (!fileName.StartsWith("miriNex_"))
+            if (!fileName.StartsWith(SetupFileSystemConstants.DesktopLauncherVersionFilePrefix))
             {
                 return null;
             }
 
-            var versionPart = fileName.Substring("miriNex_".Length);
+            var versionPart = fileName.Substring(SetupFileSystemConstants.DesktopLauncherVersionFilePrefix.Length);
             if (string.IsNullOrWhiteSpace(versionPart) || !Version.TryParse(versionPart, out var version))
             {
                 return null;
@@ -316,12 +316,12 @@ namespace miriNex.Setup.FileSystem
             }
 
             var fileName = Path.GetFileNameWithoutExtension(launcherPath);
-            if (!fileName.StartsWith("mirinex-cli_"))
+            if (!fileName.StartsWith(SetupFileSystemConstants.CliLauncherVersionFilePrefix))
             {
                 return null;
             }
 
-            var versionPart = fileName.Substring("mirinex-cli_".Length);
+            var versionPart = fileName.Substring(SetupFileSystemConstants.CliLauncherVersionFilePrefix.Length);
             if (string.IsNullOrWhiteSpace(versionPart) || !Version.TryParse(versionPart, out var version))
             {
                 return null;

@@ -39,9 +39,9 @@ namespace miriNex.Setup.FileSystem
             // ----Microsoft.AspNetCore.App/1.1.6/ <- netVersion
             // ----Microsoft.WindowsDesktop.App/1.1.9/ <- netVersion
 
-            var portableRuntime = Path.Combine(_fileSystem.RuntimeFolderPath, @"shared\Microsoft.NETCore.App", netVersion);
-            var aspNetCoreRuntime = Path.Combine(_fileSystem.RuntimeFolderPath, @"shared\Microsoft.AspNetCore.App", netVersion);
-            var windowsDesktopRuntime = Path.Combine(_fileSystem.RuntimeFolderPath, @"shared\Microsoft.WindowsDesktop.App", netVersion);
+            var portableRuntime = Path.Combine(_fileSystem.RuntimeFolderPath, SetupFileSystemConstants.CoreRuntimeFolderRelativePath, netVersion);
+            var aspNetCoreRuntime = Path.Combine(_fileSystem.RuntimeFolderPath, SetupFileSystemConstants.AspNetRuntimeFolderRelativePath, netVersion);
+            var windowsDesktopRuntime = Path.Combine(_fileSystem.RuntimeFolderPath, SetupFileSystemConstants.DesktopRuntimeFolderRelativePath, netVersion);
 
             return ContainAnyFile(portableRuntime) && ContainAnyFile(aspNetCoreRuntime) &&
                    ContainAnyFile(windowsDesktopRuntime);
@@ -50,9 +50,9 @@ namespace miriNex.Setup.FileSystem
         public ITransaction BeginCleanRuntimeTransaction(string netVersion, [NotNullWhen(false)] out Exception exception)
         {
             return
-                Transaction<TransactionRemoveStepState>.CreateTransaction(CreateRemoveStep(@"shared\Microsoft.NETCore.App", netVersion))
-                                                       .CombineStep(CreateRemoveStep(@"shared\Microsoft.WindowsDesktop.App", netVersion))
-                                                       .CombineStep(CreateRemoveStep(@"shared\Microsoft.AspNetCore.App", netVersion))
+                Transaction<TransactionRemoveStepState>.CreateTransaction(CreateRemoveStep(SetupFileSystemConstants.CoreRuntimeFolderRelativePath, netVersion))
+                                                       .CombineStep(CreateRemoveStep(SetupFileSystemConstants.DesktopRuntimeFolderRelativePath, netVersion))
+                                                       .CombineStep(CreateRemoveStep(SetupFileSystemConstants.AspNetRuntimeFolderRelativePath, netVersion))
                                                        .Begin(out exception);
         }
 
@@ -90,13 +90,13 @@ namespace miriNex.Setup.FileSystem
             {
                 var runtimeVersions = Directory.EnumerateDirectories(_fileSystem.ProductFamilyFolderPath)
                                                .SelectMany(Directory.EnumerateDirectories)
-                                               .SelectMany(dir => Directory.EnumerateFiles(dir, "miriNex.runtimeconfig.json"))
+                                               .SelectMany(dir => Directory.EnumerateFiles(dir, SetupFileSystemConstants.DesktopLauncherRuntimeConfigFile))
                                                .Select(ParseVersionFromRuntimeConfig)
                                                .ToArray();
 
-                var allInstalledRuntimeVersions = Directory.EnumerateDirectories(Path.Combine(_fileSystem.RuntimeFolderPath, @"shared\Microsoft.NETCore.App"))
-                                                   .Concat(Directory.EnumerateDirectories(Path.Combine(_fileSystem.RuntimeFolderPath, @"shared\Microsoft.WindowsDesktop.App")))
-                                                   .Concat(Directory.EnumerateDirectories(Path.Combine(_fileSystem.RuntimeFolderPath, @"shared\Microsoft.AspNetCore.App")))
+                var allInstalledRuntimeVersions = Directory.EnumerateDirectories(Path.Combine(_fileSystem.RuntimeFolderPath, SetupFileSystemConstants.CoreRuntimeFolderRelativePath))
+                                                   .Concat(Directory.EnumerateDirectories(Path.Combine(_fileSystem.RuntimeFolderPath, SetupFileSystemConstants.DesktopRuntimeFolderRelativePath)))
+                                                   .Concat(Directory.EnumerateDirectories(Path.Combine(_fileSystem.RuntimeFolderPath, SetupFileSystemConstants.AspNetRuntimeFolderRelativePath)))
                                                    .Select(Path.GetFileName)
                                                    .Distinct()
                                                    .Except(runtimeVersions)

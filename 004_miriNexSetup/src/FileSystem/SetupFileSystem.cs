@@ -12,14 +12,14 @@ namespace miriNex.Setup.FileSystem
             var mirinexLocalAppDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
                 Environment.SpecialFolderOption.Create);
 
-            CompanyFolderPath = Path.Combine(mirinexLocalAppDataFolderPath, "Teldalio");
-            ProductFamilyFolderPath = Path.Combine(CompanyFolderPath, "miriNex");
+            CompanyFolderPath = Path.Combine(mirinexLocalAppDataFolderPath, SetupFileSystemConstants.CompanyFolderName);
+            ProductFamilyFolderPath = Path.Combine(CompanyFolderPath, SetupFileSystemConstants.ProductFamilyFolderName);
             ProductFolderPath = Path.Combine(ProductFamilyFolderPath, productFolderName);
-            RuntimeFolderPath = Path.Combine(CompanyFolderPath, "dotnet");
+            RuntimeFolderPath = Path.Combine(CompanyFolderPath, SetupFileSystemConstants.RuntimeFolderName);
             UserDesktopFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory, Environment.SpecialFolderOption.Create);
             UserProgramsFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Programs, Environment.SpecialFolderOption.Create);
             EntryPath = GetEntryAssemblyLocation();
-            UninstallPath = Path.Combine(ProductFolderPath, "uninstall.exe");
+            UninstallPath = Path.Combine(ProductFolderPath, SetupFileSystemConstants.UninstallFile);
 
             Service = new SetupFileSystemService();
             FileOperations = new FileOperations(Service);
@@ -51,7 +51,7 @@ namespace miriNex.Setup.FileSystem
 
         private static string GetProductSettingsFolderPath(string productFolderName)
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Teldalio", "Settings", productFolderName);
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), SetupFileSystemConstants.CompanyFolderName, SetupFileSystemConstants.ProductSettings, productFolderName);
 
         }
 

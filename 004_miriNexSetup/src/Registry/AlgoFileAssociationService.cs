@@ -1,4 +1,5 @@
 using miriNex.Setup.Diagnostic;
+using miriNex.Setup.FileSystem;
 using Core.Framework.Extension.FileAssociation;
 using System;
 
@@ -37,7 +38,7 @@ namespace miriNex.Setup.Registry
         {
             try
             {
-                var args = new FileAssociationArgs(".algo", string.Format(ProgIdFormat, options.ImmutableApplicationName, options.ImmutableSimplifiedBrokerName), string.Format(OpenCommandFormat, options.ExecutablePath))
+                var args = new FileAssociationArgs(SetupFileSystemConstants.AlgoExtension, string.Format(ProgIdFormat, options.ImmutableApplicationName, options.ImmutableSimplifiedBrokerName), string.Format(OpenCommandFormat, options.ExecutablePath))
                 {
                     DefaultIconPath = options.AlgoIconPath
                 };

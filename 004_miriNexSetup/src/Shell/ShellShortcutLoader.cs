@@ -51,7 +51,7 @@ namespace miriNex.Setup.Shell
         private bool IsShortcutFileExists(string path)
         {
             // The extension check is case-sensitive, so "APP.LNK" is rejected.
-            return _fileSystemService.ExistsFile(path) && Path.GetExtension(path) == ".lnk";
+            return _fileSystemService.ExistsFile(path) && Path.GetExtension(path) == SetupFileSystemConstants.LnkExtension;
         }
     }
 }
