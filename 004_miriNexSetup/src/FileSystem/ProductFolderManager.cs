@@ -28,8 +28,8 @@ namespace miriNex.Setup.FileSystem
             _productFolderPath = fileSystem.ProductFolderPath;
             _fileSystemService = fileSystem.Service;
 
-            DefaultDesktopLauncherPath = Path.Combine(_productFolderPath, "miriNex.exe");
-            DefaultCliLauncherPath = Path.Combine(_productFolderPath, "mirinex-cli.exe");
+            DefaultDesktopLauncherPath = Path.Combine(_productFolderPath, SetupFileSystemConstants.DesktopLauncherFile);
+            DefaultCliLauncherPath = Path.Combine(_productFolderPath, SetupFileSystemConstants.CliLauncherFile);
         }
 
         #endregion
@@ -53,8 +53,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var versionFolderPath = GetVersionFolderPath(version);
-            var exists = _fileSystemService.ExistsFolder(versionFolderPath);
-            return exists;
+            return _fileSystemService.ExistsFolder(versionFolderPath);
         }
 
         public Version GetDefaultDesktopLauncherVersion()
@@ -64,8 +63,7 @@ namespace miriNex.Setup.FileSystem
                 return null;
             }
 
-            var version = _fileSystemService.GetFileVersion(DefaultDesktopLauncherPath);
-            return version;
+            return _fileSystemService.GetFileVersion(DefaultDesktopLauncherPath);
         }
 
         public Version[] GetExistingVersions()
@@ -79,8 +77,8 @@ namespace miriNex.Setup.FileSystem
 
             // Probe default product version folders
             var versionFolders = Directory
-                                 .EnumerateDirectories(_productFolderPath, "app_*", SearchOption.TopDirectoryOnly)
-                                 .Select(p => ParseVersionFromFolderPath(p, "app_"));
+                                 .EnumerateDirectories(_productFolderPath, SetupFileSystemConstants.ProductVersionFolderSearchPattern, SearchOption.TopDirectoryOnly)
+                                 .Select(p => ParseVersionFromFolderPath(p, SetupFileSystemConstants.ProductVersionFolderPrefix));
             foreach (var version in versionFolders)
             {
                 if (version != null)
@@ -91,7 +89,7 @@ namespace miriNex.Setup.FileSystem
 
             // Probe default launchers
             var desktopLaunchers = Directory
-                                   .EnumerateFiles(_productFolderPath, "miriNex_*.exe", SearchOption.TopDirectoryOnly)
+                                   .EnumerateFiles(_productFolderPath, SetupFileSystemConstants.DesktopLauncherVersionFileSearchPattern, SearchOption.TopDirectoryOnly)
                                    .Select(ParseVersionFromDesktopLauncherPath);
             foreach (var version in desktopLaunchers)
             {
@@ -102,7 +100,7 @@ namespace miriNex.Setup.FileSystem
             }
 
             var cliLaunchers = Directory
-                               .EnumerateFiles(_productFolderPath, "mirinex-cli_*.exe", SearchOption.TopDirectoryOnly)
+                               .EnumerateFiles(_productFolderPath, SetupFileSystemConstants.CliLauncherVersionFileSearchPattern, SearchOption.TopDirectoryOnly)
                                .Select(ParseVersionFromCliLauncherPath);
             foreach (var version in cliLaunchers)
             {
@@ -139,10 +137,9 @@ namespace miriNex.Setup.FileSystem
             }
 
             return Directory
-                   .EnumerateDirectories(_productFolderPath, "_apptemp_*", SearchOption.TopDirectoryOnly)
-                   .Select(p => ParseVersionFromFolderPath(p, "_apptemp_"))
+                   .EnumerateDirectories(_productFolderPath, SetupFileSystemConstants.ProductVersionTempFolderSearchPattern, SearchOption.TopDirectoryOnly)
+                   .Select(p => ParseVersionFromFolderPath(p, SetupFileSystemConstants.ProductVersionTempFolderPrefix))
                    .Where(v => v != null)
-                   .Select(v => v)
                    .OrderBy(v => v)
                    .ToArray();
         }
@@ -154,9 +151,8 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var fileName = $"miriNex_{version.ProductFormat()}.exe";
-            var path = Path.Combine(_productFolderPath, fileName);
-            return path;
+            var fileName = string.Format(SetupFileSystemConstants.DesktopLauncherVersionFileFormat, version.ProductFormat());
+            return Path.Combine(_productFolderPath, fileName);
         }
 
         public string GetVersionCliLauncherPath(Version version)
@@ -166,9 +162,8 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var fileName = $"mirinex-cli_{version.ProductFormat()}.exe";
-            var path = Path.Combine(_productFolderPath, fileName);
-            return path;
+            var fileName = string.Format(SetupFileSystemConstants.CliLauncherVersionFileFormat, version.ProductFormat());
+            return Path.Combine(_productFolderPath, fileName);
         }
 
         public string GetVersionFolderPath(Version version)
@@ -178,9 +173,8 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var folderName = $"app_{version.ProductFormat()}";
-            var path = Path.Combine(_productFolderPath, folderName);
-            return path;
+            var folderName = string.Format(SetupFileSystemConstants.ProductVersionFolderFormat, version.ProductFormat());
+            return Path.Combine(_productFolderPath, folderName);
         }
 
         public string GetVersionTempFolderPath(Version version)
@@ -190,9 +184,8 @@ namespace miriNex.Setup.FileSystem
                 throw new ArgumentNullException(nameof(version));
             }
 
-            var folderName = $"_apptemp_{version.ProductFormat()}";
-            var path = Path.Combine(_productFolderPath, folderName);
-            return path;
+            var folderName = string.Format(SetupFileSystemConstants.ProductVersionTempFolderFormat, version.ProductFormat());
+            return Path.Combine(_productFolderPath, folderName);
         }
 
         public void RemoveVersion(Version version, bool throwOnError)
@@ -263,8 +256,7 @@ namespace miriNex.Setup.FileSystem
                 return null;
             }
 
-            var version = _fileSystemService.GetFileVersion(DefaultCliLauncherPath);
-            return version;
+            return _fileSystemService.GetFileVersion(DefaultCliLauncherPath);
         }
 
         private static Version ParseVersionFromFolderPath(string folderPath, string prefix)
@@ -302,12 +294,12 @@ namespace miriNex.Setup.FileSystem
             }
 
             var fileName = Path.GetFileNameWithoutExtension(launcherPath);
-            if (!fileName.StartsWith("miriNex_"))
+            if (!fileName.StartsWith(SetupFileSystemConstants.DesktopLauncherVersionFilePrefix))
             {
                 return null;
             }
 
-            var versionPart = fileName.Substring("miriNex_".Length);
+            var versionPart = fileName.Substring(SetupFileSystemConstants.DesktopLauncherVersionFilePrefix.Length);
             if (string.IsNullOrWhiteSpace(versionPart) || !Version.TryParse(versionPart, out var version))
             {
                 return null;
@@ -324,12 +316,12 @@ namespace miriNex.Setup.FileSystem
             }
 
             var fileName = Path.GetFileNameWithoutExtension(launcherPath);
-            if (!fileName.StartsWith("mirinex-cli_"))
+            if (!fileName.StartsWith(SetupFileSystemConstants.CliLauncherVersionFilePrefix))
             {
                 return null;
             }
 
-            var versionPart = fileName.Substring("mirinex-cli_".Length);
+            var versionPart = fileName.Substring(SetupFileSystemConstants.CliLauncherVersionFilePrefix.Length);
             if (string.IsNullOrWhiteSpace(versionPart) || !Version.TryParse(versionPart, out var version))
             {
                 return null;
